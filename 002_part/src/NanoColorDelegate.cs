@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Callback that receives a color.
+/// </summary>
+public delegate void NanoColorDelegate(Color color);

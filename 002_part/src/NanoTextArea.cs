@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class NanoTextArea : NanoFakeObject
+{
+	private string editableString = string.Empty;
+	public bool interactive = true;
+	private int maxCharCount;
+
+	private string controlName;
+	private NanoMessage OnChange;
+
+	public string text
+	{
+		set
+		{
+			editableString = value;
+		}
+	}
+
+	public NanoTextArea(NanoBin parent, PixelRect relativeRect, string text, int maxCharCount) : base(parent, relativeRect)
+	{
+		editableString = text;
+		this.maxCharCount = maxCharCount;
+		// The per-instance name lets focus be detected for this specific control.
+		controlName = "control" + GetHashCode().ToString();
+	}
+
+	public override void OnGUI()
+	{
+		GUI.SetNextControlName(controlName);
+		// Resets changed first so only edits to this control fire OnChange.
+		GUI.changed = false;
+		editableString = GUI.TextArea(_absoluteRect.unityRect, editableString, maxCharCount);
+		if(GUI.changed)
+		{
+			if(OnChange != null)
+			{
+				OnChange(editableString);
+			}
+			GUI.changed = false;
+		}
+		
+		bool focused = (GUI.GetNameOfFocusedControl() == controlName);
+		// A non-interactive area loses focus by moving it to a name no control is given.
+		if(focused && !interactive)
+		{
+			GUI.FocusControl("_");
+		}
+	}
+
+	public void BindChangeEvent(NanoMessage Method)
+	{
+		OnChange += Method;
+	}
+}

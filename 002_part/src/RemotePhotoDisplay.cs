@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RemotePhotoDisplay {
+	public RemotePhotoDisplay () {
+	}
+}

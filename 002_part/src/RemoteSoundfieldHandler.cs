@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback that receives a RemoteSoundfield.
+/// </summary>
+public delegate void RemoteSoundfieldHandler(RemoteSoundfield soundfield);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback that receives a SoundPlayer.
+/// </summary>
+public delegate void SoundPlayerHandler(SoundPlayer player);
