@@ -1,0 +1,13 @@
+// Stand-in for the engine: a plain replacement that lets the project's code run.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+public sealed partial class MeshFilter : Component {
+	public Mesh mesh { get; set; }
+	public Mesh sharedMesh { get; set; }
+}
+
+}

@@ -1,0 +1,13 @@
+// Stand-in for the engine: a plain replacement that lets the project's code run.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+public partial struct Ray {
+	public Vector3 direction { get; set; }
+	public Vector3 origin { get; set; }
+}
+
+}

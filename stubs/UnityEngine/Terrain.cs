@@ -1,0 +1,13 @@
+// Stand-in for the engine: a plain replacement that lets the project's code run.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+public sealed partial class Terrain : Behaviour {
+	public float SampleHeight(Vector3 worldPosition) { return default; }
+	public TerrainData terrainData { get; set; }
+}
+
+}
