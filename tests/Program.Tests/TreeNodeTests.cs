@@ -1,0 +1,6 @@
+using Xunit;
+
+public class TreeNodeTests {
+	[Fact]
+	public void Placeholder() { }
+}
