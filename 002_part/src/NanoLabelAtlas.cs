@@ -56,11 +56,11 @@ public class NanoLabelAtlas : NanoAtlas
 		// Root bin labels come first, then each window bin in order; the index ties each label to
 		// its packed rect.
 		foreach( var label in Nano.rootRenderBin.atlasLabels )
-			atlasLabels.Add( label );
+			atlasLabels.Add( (NanoAtlasLabel)label );
 		
 		foreach( var bin in Nano.windowRenderBins )
 			foreach( var label in bin.atlasLabels )
-				atlasLabels.Add( label );
+				atlasLabels.Add( (NanoAtlasLabel)label );
 		
 		var textures = new Texture2D[atlasLabels.Count];
 		for( var i = 0; i < atlasLabels.Count; i++ )

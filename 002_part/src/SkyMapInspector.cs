@@ -155,7 +155,7 @@ public class SkyMapInspector : MapInspector
         brightnessLabel.AlignRight();
 
         // Labels and sliders use the same 29 px step so each label lines up with its slider row.
-        layoutController.LayoutVertically(29, evenlySpacedLabels: true);
+        layoutController.LayoutVertically(29, ignoreHeight: true);
 
         NanoBin layoutSlider = Nano.Bin(
             innerRightBin, 
@@ -179,7 +179,7 @@ public class SkyMapInspector : MapInspector
             styles.sliderStyle, 
             1f);
 
-        layoutSlider.LayoutVertically(29, evenlySpacedLabels: true);
+        layoutSlider.LayoutVertically(29, ignoreHeight: true);
         layoutSlider.FitToContent();
         
         colorLabel = Nano.AtlasLabel(innerRightBin, 

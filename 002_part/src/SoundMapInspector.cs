@@ -180,7 +180,7 @@ public class SoundMapInspector : MapInspector
         loopLabel       .AlignRight();
         pauseLabel .AlignRight();
 
-        layoutController.LayoutVertically(29, evenlySpacedLabels: true);
+        layoutController.LayoutVertically(29, ignoreHeight: true);
 
         NanoBin layoutSlider      = Nano.Bin(innerRightBin, new PixelRect(layoutController.xMax + 10, 0, 220, 180));
 
@@ -203,7 +203,7 @@ public class SoundMapInspector : MapInspector
 
         
 
-        layoutSlider.LayoutVertically(29, evenlySpacedLabels: true);
+        layoutSlider.LayoutVertically(29, ignoreHeight: true);
         layoutSlider.FitToContent();
 
         // The label column takes the slider column's fitted height so both stack over the same
@@ -516,7 +516,7 @@ public class SoundMapInspector : MapInspector
 
         // A newly added sound is only auto-selected while sound objects have focus and the studio
         // is unlocked.
-        if (this.studio.focus == Studio.Focus.SOUND_OBJECT && this.studio.isLocked == false)
+        if (this.studio.focus == Studio.Focus.MAP && this.studio.isLocked == false)
         {        
             sprite.OnActivation();
         }

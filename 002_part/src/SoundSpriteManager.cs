@@ -258,7 +258,7 @@ public class SoundSpriteManager {
 		if(!_isDraggingSound && !isDraggingRing) {
 
 			// check if we're inside the map region
-			if(insideMap && StudioManager.studio.activeArea == StudioManager.StudioArea.Map) {
+			if(insideMap && StudioManager.studio.activeArea == Studio.Area.MAP) {
 				
 				// find the closest one
 				SoundSprite closest = null;

@@ -491,7 +491,7 @@ public class StudioWorkspace
 							newSound.MarkForReload();
 						}
 
-						newSound.MarkForProcessing(cTime:fileModifiedTime);
+						newSound.MarkForProcessing(newModifiedTime:fileModifiedTime);
 						markedCount ++;
 					}
 				}
@@ -499,7 +499,7 @@ public class StudioWorkspace
 				{	// no sound with our name was found. Must be completely or other format file
 					Sound sound = new Sound(fileName, soundfield);
 					soundfield.sounds.Add(sound);
-					sound.MarkForProcessing(cTime:fileModifiedTime);
+					sound.MarkForProcessing(newModifiedTime:fileModifiedTime);
 					markedCount ++;
 
 					soundfield.MakeDirty();
@@ -572,7 +572,7 @@ public class StudioWorkspace
 							newPhoto.MarkForReload();
 						}
 						
-						newPhoto.MarkForProcessing(cTime:fileModifiedTime);
+						newPhoto.MarkForProcessing(newModifiedTime:fileModifiedTime);
 						markedCount ++;
 					}
 				}
@@ -582,7 +582,7 @@ public class StudioWorkspace
 					// we also need to check how many photos already exist, since Soundfield sets a limit
 					Photo photo = new Photo(fileName);
 					soundfield.photos.Add(photo);
-					photo.MarkForProcessing(cTime:fileModifiedTime);
+					photo.MarkForProcessing(newModifiedTime:fileModifiedTime);
 					markedCount ++;
 					
 					soundfield.MakeDirty();

@@ -10,9 +10,6 @@ using System.Net;
 // ########################   UDP Receiver   #####################
 //
 
-// delegate type for events - takes a string parameter
-public delegate void UdpInHandler(string p);
-
 public class UdpReceiver {
 	
 	UdpClient client;     
@@ -79,8 +76,8 @@ public class UdpReceiver {
 	// Stoping the thread
 	public void Stop() {
 		on = false;
-		if(listenThread != null) listenThread.Abort();
 		if(client != null) client.Close();
+		if(listenThread != null) listenThread.Join();
 	}
 	
 }

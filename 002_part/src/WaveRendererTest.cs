@@ -44,7 +44,7 @@ public class WaveRendererTest : MonoBehaviour
 			// res 172, and rounding up gives 513 buckets.
 			int res = tmpSamples.Length / PREFERED_RES;
 			int length = NumberUtil.TruncateToInt(Mathf.Ceil((float)tmpSamples.Length / res));
-			floatBuffers[i] = new FloatBuffer(length);
+			floatBuffers[i] = new FloatBuffer(new float[length], 0);
 
 			int j = 0;
 		
@@ -79,12 +79,7 @@ public class WaveRendererTest : MonoBehaviour
 			int height = 128;
 
 			WaveRenderer renderer = new WaveRenderer(width, height);
-			// Colors follow the order the dictionary is enumerated in, not the file type.
-			renderer.color = (i==0) ? Color.green : (i==1) ? Color.cyan : Color.white;
-			renderer.values = floatBuffer.values;
-			renderer.Update();
-			
-			textures[i] = renderer.texture;
+			textures[i] = renderer.Render(new FloatBuffer[] { floatBuffer })[0];
 
 			++i;
 		}

@@ -1,18 +1,16 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine {
 
 public partial class Application {
-	public static void CancelQuit() { }
+	public static void CancelQuit() { Engine._quitCancelled = true; }
+	// Set by the player program.
 	public static string dataPath { get; set; }
-	public static bool isEditor { get; set; }
-	public static bool isPlaying { get; set; }
-	public static RuntimePlatform platform { get; set; }
-	public static void Quit() { }
-	public static string unityVersion { get; set; }
+	public static bool isEditor { get { return false; } }
+	public static bool isPlaying { get { return true; } }
+	public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+	// The quit messages go out at the end of the frame.
+	public static void Quit() { Engine._quitRequested = true; }
+	public static string unityVersion { get { return "5.2.0f1"; } }
 }
 
 }

@@ -5,6 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-public enum AudioDataLoadState { Loaded }
+public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
 
 }

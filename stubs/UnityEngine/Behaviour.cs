@@ -1,12 +1,8 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine {
 
 public partial class Behaviour : Component {
-	public bool enabled { get; set; }
+	public bool enabled { get; set; } = true;
 }
 
 }

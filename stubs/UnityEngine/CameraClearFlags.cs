@@ -1,10 +1,6 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine {
 
-public enum CameraClearFlags { Depth, SolidColor }
+public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
 }

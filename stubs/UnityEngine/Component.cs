@@ -1,16 +1,14 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 
 public partial class Component : Object {
-	public GameObject gameObject { get; set; }
-	public Component GetComponent(Type type) { return default; }
-	public T GetComponent<T>() { return default; }
-	public T GetComponentInChildren<T>() { return default; }
-	public Transform transform { get; set; }
+	public GameObject gameObject { get; internal set; }
+	public Component GetComponent(Type type) { return gameObject.GetComponentOfType(type); }
+	public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+	public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+	public Transform transform { get { return gameObject.transform; } }
 }
 
 }

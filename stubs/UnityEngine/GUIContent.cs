@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 public partial class GUIContent {
-	public GUIContent() { }
-	public GUIContent(string text) { }
+	public GUIContent() { text = ""; }
+	public GUIContent(string text) { this.text = text; }
 	public string text { get; set; }
 }
 

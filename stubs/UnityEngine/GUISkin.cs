@@ -6,7 +6,16 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 public sealed partial class GUISkin : ScriptableObject {
-	public GUIStyle FindStyle(string styleName) { return default; }
+	readonly Dictionary<string, GUIStyle> _styles = new Dictionary<string, GUIStyle>();
+
+	// The skin has no asset behind it: each style name gets a plain style of its own.
+	public GUIStyle FindStyle(string styleName) {
+		if (!_styles.TryGetValue(styleName, out GUIStyle style)) {
+			style = new GUIStyle { font = font };
+			_styles[styleName] = style;
+		}
+		return style;
+	}
 	public Font font { get; set; }
 }
 

@@ -6,7 +6,12 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 public partial struct LayerMask {
-	public static implicit operator int(LayerMask mask) { return default; }
+	int _mask;
+
+	public int value { get { return _mask; } set { _mask = value; } }
+
+	public static implicit operator int(LayerMask mask) { return mask._mask; }
+	public static implicit operator LayerMask(int intVal) { LayerMask m; m._mask = intVal; return m; }
 }
 
 }

@@ -5,13 +5,30 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
+// Keeps the particles emitted or set; they neither move nor die, and nothing is drawn.
 public sealed partial class ParticleSystem : Component {
-	public void Emit(int count) { }
-	public bool enableEmission { get; set; }
-	public int GetParticles(ParticleSystem.Particle[] particles) { return default; }
-	public bool loop { get; set; }
-	public bool playOnAwake { get; set; }
-	public void SetParticles(ParticleSystem.Particle[] particles, int size) { }
+	List<Particle> _particles = new List<Particle>();
+
+	public bool enableEmission { get; set; } = true;
+	public bool loop { get; set; } = true;
+	public bool playOnAwake { get; set; } = true;
+
+	public void Emit(int count) {
+		for (int i = 0; i < count; i++) _particles.Add(new Particle { size = 1f, lifetime = 5f });
+	}
+
+	// Copies as many live particles as fit and returns how many.
+	public int GetParticles(Particle[] particles) {
+		int n = Math.Min(particles.Length, _particles.Count);
+		_particles.CopyTo(0, particles, 0, n);
+		return n;
+	}
+
+	public void SetParticles(Particle[] particles, int size) {
+		_particles = new List<Particle>(particles);
+		int n = Math.Min(Math.Max(size, 0), particles.Length);
+		_particles.RemoveRange(n, _particles.Count - n);
+	}
 }
 
 }

@@ -6,11 +6,51 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 public partial class Random {
-	public static Vector2 insideUnitCircle { get; set; }
-	public static Vector3 insideUnitSphere { get; set; }
-	public static float Range(float min, float max) { return default; }
-	public static int Range(int min, int max) { return default; }
-	public static float value { get; set; }
+	static int _seed = Environment.TickCount;
+	static System.Random _random = new System.Random(_seed);
+
+	public static int seed { get { return _seed; } set { _seed = value; _random = new System.Random(value); } }
+
+	// In [0, 1], both ends included.
+	public static float value { get { return (float)(_random.Next(0x1000001) / (double)0x1000000); } }
+
+	public static float Range(float min, float max) { return min + (max - min) * value; }
+	public static int Range(int min, int max) {
+		if (max <= min) return min;
+		return min + (int)(_random.NextDouble() * ((long)max - min));
+	}
+
+	public static Vector2 insideUnitCircle {
+		get {
+			double angle = _random.NextDouble() * 2.0 * Math.PI;
+			double r = Math.Sqrt(_random.NextDouble());
+			return new Vector2((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r));
+		}
+	}
+	public static Vector3 insideUnitSphere {
+		get {
+			while (true) {
+				Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+				if (v.sqrMagnitude <= 1f) return v;
+			}
+		}
+	}
+	public static Vector3 onUnitSphere {
+		get {
+			while (true) {
+				Vector3 v = insideUnitSphere;
+				float m = v.magnitude;
+				if (m > 1e-4f) return v / m;
+			}
+		}
+	}
+	public static Quaternion rotation {
+		get {
+			double u1 = _random.NextDouble(), u2 = _random.NextDouble() * 2.0 * Math.PI, u3 = _random.NextDouble() * 2.0 * Math.PI;
+			double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
+			return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+		}
+	}
 }
 
 }

@@ -6,13 +6,60 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine {
 
+// Draws nothing; keeps its materials and gives the world bounds of its MeshFilter's mesh.
 public partial class Renderer : Component {
-	public Bounds bounds { get; set; }
-	public bool enabled { get; set; }
-	public Material material { get; set; }
-	public Material[] materials { get; set; }
-	public ShadowCastingMode shadowCastingMode { get; set; }
-	public Material sharedMaterial { get; set; }
+	Material[] _materials = new Material[0];
+	bool _instanced;
+
+	public bool enabled { get; set; } = true;
+	public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+
+	public Bounds bounds {
+		get {
+			MeshFilter filter = GetComponent<MeshFilter>();
+			if (filter != null && filter.sharedMesh != null) return GeometryUtility.WorldBounds(filter.sharedMesh.bounds, transform.localToWorldMatrix);
+			return new Bounds(transform.position, new Vector3(0, 0, 0));
+		}
+	}
+
+	public Material sharedMaterial {
+		get { return _materials.Length > 0 ? _materials[0] : null; }
+		set {
+			_materials = new Material[] { value };
+			_instanced = false;
+		}
+	}
+
+	// The first read makes this renderer its own copies of the shared materials, as the engine does.
+	public Material material {
+		get {
+			Instantiate();
+			return sharedMaterial;
+		}
+		set {
+			_materials = new Material[] { value };
+			_instanced = true;
+		}
+	}
+
+	public Material[] materials {
+		get {
+			Instantiate();
+			return (Material[])_materials.Clone();
+		}
+		set {
+			_materials = (Material[])(value ?? new Material[0]).Clone();
+			_instanced = true;
+		}
+	}
+
+	void Instantiate() {
+		if (_instanced) return;
+		for (int i = 0; i < _materials.Length; i++) {
+			if (_materials[i] != null) _materials[i] = new Material(_materials[i]);
+		}
+		_instanced = true;
+	}
 }
 
 }

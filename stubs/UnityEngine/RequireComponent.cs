@@ -1,12 +1,13 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 public sealed partial class RequireComponent : System.Attribute {
-	public RequireComponent(Type requiredComponent) { }
+	internal readonly Type _type;
+
+	public RequireComponent(Type requiredComponent) { _type = requiredComponent; }
 }
 
 }

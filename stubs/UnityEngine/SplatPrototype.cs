@@ -8,7 +8,7 @@ namespace UnityEngine {
 public sealed partial class SplatPrototype {
 	public SplatPrototype() { }
 	public Texture2D texture { get; set; }
-	public Vector2 tileSize { get; set; }
+	public Vector2 tileSize { get; set; } = new Vector2(15, 15);
 }
 
 }

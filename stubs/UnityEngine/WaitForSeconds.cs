@@ -1,12 +1,10 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine {
 
 public sealed partial class WaitForSeconds : YieldInstruction {
-	public WaitForSeconds(float seconds) { }
+	internal readonly float _seconds;
+
+	public WaitForSeconds(float seconds) { _seconds = seconds; }
 }
 
 }

@@ -1,0 +1,7 @@
+public static class NumberUtil
+{
+	public static int TruncateToInt(float value)
+	{
+		return (int)value;
+	}
+}

@@ -1,6 +1,0 @@
-using Xunit;
-
-public class TreeNodeTests {
-	[Fact]
-	public void Placeholder() { }
-}
