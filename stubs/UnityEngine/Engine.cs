@@ -105,7 +105,7 @@ public static class Engine {
 	}
 	internal static void LogException(Exception e) {
 		hadException = true;
-		var stack = (e.StackTrace ?? "").Split(Environment.NewLine).TakeWhile(line => !line.Contains(" InvokeStub_") && !line.Contains(" System.Reflection."));
+		var stack = (e.StackTrace ?? "").Split(Environment.NewLine).TakeWhile(line => !line.Contains(" InvokeStub_") && !line.Contains(" System.Reflection.") && !line.Contains(" UnityEngine.Engine."));
 		Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + string.Join(Environment.NewLine, stack));
 	}
 

@@ -23,7 +23,7 @@ public partial class Input {
 	public static bool GetMouseButton(int button) { return _held.Contains(MouseId(button)); }
 	public static bool GetMouseButtonDown(int button) { return _down.Contains(MouseId(button)); }
 	public static bool GetMouseButtonUp(int button) { return _up.Contains(MouseId(button)); }
-	public static Vector3 mousePosition { get; set; }
+	public static Vector3 mousePosition { get; set; } = new Vector3(640f, 400f, 0f);
 	// Characters typed this frame; '\b' for backspace, '\n' for return.
 	public static string inputString { get; private set; } = "";
 
