@@ -33,7 +33,7 @@ static class PlayerProgram {
 				return 2;
 			}
 			new GameObject("Main Camera").AddComponent<Camera>();
-			new GameObject(scene).AddComponent(type);
+			SceneSetup.Prepare(new GameObject(scene).AddComponent(type), dataDir);
 		}
 		new Thread(ReadCommands) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();

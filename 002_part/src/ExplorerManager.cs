@@ -92,7 +92,7 @@ public class ExplorerManager : MonoBehaviour {
 
 		Global.walkCamera = walkCamera;
 
-		Cursor.visible = false;
+		UnityEngine.Cursor.visible = false;
 		
 		_gui.Init();
 		

@@ -105,7 +105,8 @@ public class Soundfield
 	
 	public string directoryPath { get { return StudioWorkspace.directoryPath + "/" + directoryName; } }
 	
-	public string dataDirectoryPath { get { return directoryPath + "/" + DATA_DIRECTORY_NAME; } }
+	// A remote soundfield loads from its url, a studio one from the workspace.
+	public string dataDirectoryPath { get { return url != null ? url : directoryPath + "/" + DATA_DIRECTORY_NAME; } }
 
 	public void Load(MonoBehaviour mono, SoundfieldHandler CallbackHandler)
 	{

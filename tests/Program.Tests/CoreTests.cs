@@ -72,12 +72,12 @@ public class CoreTests {
 		buffer.Normalize();
 		Assert.Equal(0.5f, buffer.values[3], 4);
 
-		float[] values = new float[60];
-		values[0] = 8;
+		float[] values = new float[100];
+		values[90] = 8;
 		FloatBuffer peak = new FloatBuffer(values, 60);
 		peak.SlopeDown();
-		Assert.Equal(1f, peak.values[15], 4);
-		Assert.Equal(0f, peak.values[30]);
+		Assert.Equal(1f, peak.values[5], 4);
+		Assert.Equal(0f, peak.values[20]);
 	}
 
 	[Fact]

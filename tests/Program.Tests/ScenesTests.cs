@@ -1,0 +1,279 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Scene scripts run as the player runs them: in this process through the engine's frames (prepared by the player's SceneSetup),
+// or as the player program itself when what they compute is only printed. Both need Player.dll beside the tests.
+public class ScenesTests : IDisposable {
+	readonly string _dir = Path.Combine(Path.GetTempPath(), "scenes-tests-" + Guid.NewGuid().ToString("N"));
+	GameObject _scene;
+
+	public void Dispose() {
+		Input.SetMouseButton(0, false);
+		if (_scene != null) UnityEngine.Object.Destroy(_scene);
+		Engine.Frame();
+		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+	}
+
+	T Scene<T>() where T : Component {
+		Application.dataPath = Path.Combine(_dir, "Program.app", "Contents");
+		Directory.CreateDirectory(Application.dataPath);
+		if (Camera.main == null) new GameObject("Main Camera").AddComponent<Camera>();
+		_scene = new GameObject(typeof(T).Name);
+		T scene = _scene.AddComponent<T>();
+		Type.GetType("SceneSetup, Player", true).GetMethod("Prepare").Invoke(null, new object[] { scene, _dir });
+		return scene;
+	}
+
+	static void Frames(int count) {
+		for (int i = 0; i < count; i++) Engine.Frame();
+	}
+
+	// Frames until done, letting downloads on other threads go on.
+	static void Until(Func<bool> done) {
+		for (int i = 0; i < 1000 && !done(); i++) {
+			Engine.Frame();
+			Thread.Sleep(5);
+		}
+		Assert.True(done());
+	}
+
+	// x, y from the top-left.
+	static void Press(float x, float y) {
+		Input.SetMousePosition(x, y);
+		Input.SetMouseButton(0, true);
+		Engine.Frame();
+	}
+
+	static void Click(float x, float y) {
+		Press(x, y);
+		Input.SetMouseButton(0, false);
+		Engine.Frame();
+	}
+
+	static object Field(object target, string name) {
+		return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
+
+	string Run(string scene, string commands) {
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+		foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), scene, "--data", _dir }) start.ArgumentList.Add(arg);
+		using (Process player = Process.Start(start)) {
+			player.StandardInput.Write(commands + "\nquit\n");
+			player.StandardInput.Close();
+			string output = player.StandardOutput.ReadToEnd();
+			player.WaitForExit();
+			Assert.True(player.ExitCode == 0, output);
+			return output;
+		}
+	}
+
+	static float Radius(Vector3 v) { return Mathf.Sqrt(v.x * v.x + v.z * v.z); }
+
+	[Fact]
+	public void SculptorMeshFollowsItsFactors() {
+		Sculptor sculptor = new Sculptor();
+		Assert.False(sculptor.isDirty);
+		Assert.Equal(0.5f, Radius(sculptor.mesh.vertices[0]), 4);
+		int sides = sculptor.segments, count = sculptor.mesh.vertices.Length;
+
+		sculptor.SetBottomRadius(0.2f);
+		sculptor.SetTopHeight(1);
+		sculptor.SetBend(1);
+		Assert.True(sculptor.isDirty);
+		Assert.Equal(count, sculptor.mesh.vertices.Length);
+		sculptor.Update();
+		Assert.False(sculptor.isDirty);
+		Vector3[] v = sculptor.mesh.vertices;
+		Assert.Equal(0.2f, Radius(v[0]), 4);
+		Vector3 apex = v[v.Length - 2];
+		Assert.Equal(Sculptor.BODY_HEIGHT + Sculptor.MAX_TOP_HEIGHT, apex.y, 4);
+		Assert.Equal(Sculptor.MAX_BEND, apex.x, 4);
+		Assert.Equal(apex.y, v.Max(p => p.y), 4);
+
+		// Twist turns the top ring half round and keeps its radius; roundness bulges the middle.
+		sculptor.SetBend(0);
+		sculptor.SetTwist(1);
+		sculptor.SetBodyRoundness(1);
+		sculptor.Update();
+		v = sculptor.mesh.vertices;
+		int rings = sculptor.rings;
+		Vector3 top = v[rings * sides];
+		Assert.Equal(0.5f, Radius(top), 4);
+		Assert.Equal(-0.5f, top.x, 4);
+		float t = rings / 2 / (float)rings;
+		Assert.Equal(Mathf.Lerp(0.2f, 0.5f, t) + Mathf.Sin(t * Mathf.PI) * Sculptor.MAX_BULGE, Radius(v[rings / 2 * sides]), 4);
+
+		// A round head is wider halfway up than a sharp one.
+		sculptor.SetTopRoundness(0);
+		sculptor.Update();
+		float sharp = Radius(sculptor.mesh.vertices[(rings + rings / 4) * sides]);
+		sculptor.SetTopRoundness(1);
+		sculptor.Update();
+		Assert.True(Radius(sculptor.mesh.vertices[(rings + rings / 4) * sides]) > sharp);
+
+		sculptor.SetResolution(1);
+		sculptor.Update();
+		Assert.True(sculptor.mesh.vertices.Length > count);
+		Assert.Equal(0, sculptor.mesh.triangles.Length % 3);
+	}
+
+	[Fact]
+	public void SculptureTestRadiusSliderReshapesTheMesh() {
+		SculptureTest scene = Scene<SculptureTest>();
+		Frames(2);
+		Mesh mesh = scene.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(0.5f, Radius(mesh.vertices[0]), 4);
+
+		// The top/bottom size slider spans 840..890 x 340..520: x 0.1 and y 0.95 leave the top small and the bottom at 0.1 * 0.95 * 1.1.
+		Press(845, 511);
+		Frames(2);
+		Vector3[] v = mesh.vertices;
+		Assert.Equal(0.1f * 0.95f * 1.1f, Radius(v[0]), 3);
+		Assert.True(v.Max(p => Radius(p)) < 0.5f);
+	}
+
+	[Fact]
+	public void UnityTerrainTestRaisesTheHeightmapsAlpha() {
+		UnityTerrainTest scene = Scene<UnityTerrainTest>();
+		Frames(1);
+		Terrain terrain = scene.GetComponent<Terrain>();
+		Assert.Equal(new Vector3(1000, 100, 1000), terrain.terrainData.size);
+		Assert.True(terrain.SampleHeight(new Vector3(500, 0, 500)) > 95);
+		Assert.Equal(0f, terrain.SampleHeight(new Vector3(10, 0, 10)));
+	}
+
+	[Fact]
+	public void UnityWalkerStaysAboveTheGroundAndWalksOnTheUpKey() {
+		UnityWalker walker = Scene<UnityWalker>();
+		Input.SetMousePosition(Screen.width / 2, Screen.height / 2);
+		Frames(30);
+		Assert.InRange(walker.position.y, 2f, 4f);
+		Assert.Equal(0f, walker.position.z, 3);
+
+		Input.SetKey(KeyCode.UpArrow, true);
+		Frames(60);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Assert.InRange(walker.position.z, 5f, 60 * 0.13f);
+		Assert.InRange(walker.position.y, 2f, 5f);
+	}
+
+	[Fact]
+	public void WallFaderFadesInNearAWall() {
+		WallFader fader = Scene<WallFader>();
+		Frames(1);
+		Assert.Equal(0.6f * 0.3f, fader.wallMaterial.color.a, 4);
+		fader.walkerTransform.position = new Vector3(0, 0, -100);
+		Frames(1);
+		Assert.Equal(0.3f, fader.wallMaterial.color.a, 4);
+		fader.walkerTransform.position = new Vector3(50, 0, 50);
+		Frames(1);
+		Assert.Equal(0f, fader.wallMaterial.color.a);
+	}
+
+	[Fact]
+	public void GetAoutputDataTestGrowsWithTheClipsLoudness() {
+		GetAoutputDataTest scene = Scene<GetAoutputDataTest>();
+		Frames(10);
+		float quiet = scene.transform.localScale.x;
+		Frames(50);
+		Assert.True(quiet > 0);
+		Assert.True(scene.transform.localScale.x > quiet * 1.5f);
+	}
+
+	[Fact]
+	public void ParticleSystemTestTweensTheParticlesOntoACircle() {
+		ParticleSystemTest scene = Scene<ParticleSystemTest>();
+		Frames(2);
+		Click(90, 80);
+		Frames(310);
+		var particles = new ParticleSystem.Particle[scene.particleCount];
+		Assert.Equal(scene.particleCount, scene.GetComponent<ParticleSystem>().GetParticles(particles));
+		foreach (ParticleSystem.Particle p in particles) {
+			Assert.Equal(1f, p.position.magnitude, 1);
+			Assert.Equal(0f, p.position.y, 1);
+		}
+	}
+
+	[Fact]
+	public void PainterTestPaintsWithTheColourPickedOnThePalette() {
+		PainterTest scene = Scene<PainterTest>();
+		Frames(2);
+		// The palette is shown at brightness 0, so it gives black; the canvas is 256 square at the top middle.
+		Click(600, 780);
+		Press(640, 128);
+		Frames(5);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+		Assert.True(scene.outputTexture.GetPixel(128, 128).grayscale < 0.1f);
+		Assert.Equal(Color.white, scene.outputTexture.GetPixel(10, 10));
+	}
+
+	[Fact]
+	public void ToggleAnimationTestWidensTheBarWhileTheButtonIsDown() {
+		ToggleAnimationTest scene = Scene<ToggleAnimationTest>();
+		Frames(1);
+		Press(10, 10);
+		Frames(120);
+		Assert.Equal((float)Draw.width, (float)Field(scene, "rectWidth"), 3);
+		Input.SetMouseButton(0, false);
+		Frames(120);
+		Assert.Equal(0f, (float)Field(scene, "rectWidth"), 3);
+	}
+
+	[Fact]
+	public void ZipTestZipsTheFolderBesideIt() {
+		Scene<ZipTest>();
+		Frames(1);
+		using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(_dir, "Lydfelter", "untitled folder ååå.zip")))
+			Assert.Equal(new[] { "data/tal.txt", "lyd å.txt" }, zip.Entries.Select(e => e.FullName).Where(n => !n.EndsWith("/")).OrderBy(n => n, StringComparer.Ordinal));
+	}
+
+	[Fact]
+	public void XMLTestReadsBackTheNumberItWrote() {
+		Assert.Contains("deserialized: 12.5", Run("XMLTest", "frames 2"));
+	}
+
+	[Fact]
+	public void WaveRendererTestAveragesEachSoundFile() {
+		string[] lines = Run("WaveRendererTest", "frames 30").Split('\n').Where(l => l.StartsWith("!!! ")).ToArray();
+		// One second at 44100 Hz in buckets of 86: 513 for the wav and the aif (the same tone), then the silent mp3's.
+		Assert.Equal(lines.Take(513), lines.Skip(513).Take(513));
+		Assert.StartsWith("!!! 512, ", lines[512]);
+		Assert.Contains(lines.Take(513), l => float.Parse(l.Split(", ")[1]) > 0.1f);
+		Assert.All(lines.Skip(1026), l => Assert.EndsWith(", 0", l));
+	}
+
+	[Fact]
+	public void GUIPerformanceTestSwitchesModeOnSpace() {
+		string output = Run("GUIPerformanceTest", "frames 2\nkey Space\nframes 2\nkey Space\nframes 2");
+		Assert.Contains("GUI\nNANOUI\n", output);
+		Assert.Contains("GUILAYOUT\n", output);
+	}
+
+	[Fact]
+	public void NanoGUIImageTestSwapsOnlyOnAClickOnTheImage() {
+		string output = Run("NanoGUIImageTest", "frames 2\nclick 300 300\nframes 2\nclick 150 100\nframes 2\nclick 150 100\nframes 2");
+		Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("SWAP!")));
+	}
+
+	[Fact]
+	public void NanoGUITextFieldLogsEachFieldsText() {
+		string output = Run("NanoGUITextField", "frames 2\nclick 100 35\nframes 2\ntype hello\nframes 2\nclick 100 75\nframes 2\ntype abc\nframes 2");
+		Assert.Contains("field1: hello\n", output);
+		Assert.Contains("field2: abc\n", output);
+	}
+
+	[Fact]
+	public void NanoGUITestLogsButtonEvents() {
+		string output = Run("NanoGUITest", "frames 2\nclick 52 132\nframes 2\nmouse 52 172\ndown\nframes 3\nup\nframes 2");
+		Assert.Contains("button activation: ", output);
+		Assert.Contains("hold button activation: ", output);
+		Assert.Contains("hold button deactivation: ", output);
+	}
+}
