@@ -26,6 +26,7 @@ public class Conductor : MonoBehaviour {
 		foreach (Sound sound in soundfield.sounds) {
 			SummonPlayerDynamically(sound);
 		}
+		Debug.Log("Conductor: " + players.Count + " players for " + soundfield.title);
 	}
 
 	public SoundPlayer SummonPlayerDynamically(Sound sound) {

@@ -20,20 +20,6 @@ public class DEllipse : Drawable
 		Build();
 	}
 	
-	public float width
-	{
-		get
-		{
-			return _width;
-		}
-		set
-		{
-			_width = value;
-			
-			Build();
-		}
-	}
-	
 	public float height
 	{
 		get

@@ -18,20 +18,6 @@ public class DRect : Drawable
 		Build();
 	}
 	
-	public float width
-	{
-		get
-		{
-			return _width;
-		}
-		set
-		{
-			_width = value;
-			
-			Build();
-		}
-	}
-	
 	public float height
 	{
 		get
