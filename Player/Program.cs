@@ -11,7 +11,6 @@ static class PlayerProgram {
 	static readonly BlockingCollection<string> _commands = new BlockingCollection<string>();
 	static string _next;	// a command that follows the last one after a frame (the up of a click, the release of a key)
 	static int _wait;
-	static bool _quitting;
 
 	static int Main(string[] args) {
 		string scene = args.Length > 0 ? args[0] : null, dataDir = "run";
@@ -38,7 +37,7 @@ static class PlayerProgram {
 		new Thread(ReadCommands) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();
 		for (long frame = 0; !Engine.hasQuit; frame++) {
-			while (_wait == 0 && !_quitting && (_next != null || _commands.TryTake(out _next))) {
+			while (_wait == 0 && (_next != null || _commands.TryTake(out _next))) {
 				string command = _next;
 				_next = null;
 				try {
@@ -59,7 +58,11 @@ static class PlayerProgram {
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
 			if (line.Trim().Length > 0) _commands.Add(line.Trim());
-		_commands.Add("quit");
+		// At the end of input the window is closed, and closed again every 3 s while a script keeps the program open.
+		for (;;) {
+			_commands.Add("quit");
+			Thread.Sleep(3000);
+		}
 	}
 
 	static void Apply(string command) {
@@ -82,10 +85,7 @@ static class PlayerProgram {
 		case "release": Input.SetKey(Key(rest), false); break;
 		case "type": Input.AddText(rest); break;
 		case "resize": Screen.SetResolution(int.Parse(numbers[0]), int.Parse(numbers[1]), false); break;
-		case "quit":
-			_quitting = true;
-			Engine.Quit();
-			break;
+		case "quit": Engine.Quit(); break;
 		default: Console.Error.WriteLine("unknown command: " + command); break;
 		}
 	}

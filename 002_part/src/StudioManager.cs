@@ -527,7 +527,6 @@ public class StudioManager : MonoBehaviour
             // With no active soundfield this starts nothing, so Application.Quit is not called
             // again from here.
             CloseActiveSoundfield();
-            if (Global.activeSoundfield == null) Application.Quit();
         }
     }
 
