@@ -59,4 +59,8 @@ public struct PixelRect {
 		r.Trim(bounds);
 		return r;
 	}
+
+	public override string ToString() {
+		return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")";
+	}
 }

@@ -23,11 +23,12 @@ public class StudioTests : IDisposable {
 		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
 	}
 
+	// Starts after the studio had time to sync and open the soundfield.
 	string Run(string commands) {
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
 		foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "studio", "--data", _dir }) start.ArgumentList.Add(arg);
 		using (Process player = Process.Start(start)) {
-			player.StandardInput.Write(commands + "\nframes 5\nquit\n");
+			player.StandardInput.Write("frames 40\n" + commands + "\nframes 5\nquit\n");
 			player.StandardInput.Close();
 			System.Threading.Tasks.Task<string> output = player.StandardOutput.ReadToEndAsync();
 			if (!player.WaitForExit(120000)) player.Kill(true);
@@ -264,6 +265,7 @@ public class StudioTests : IDisposable {
 		foreach (string rotate in new[] { "hold LeftAlt\nframes 2\n", Click(468, 48) + "\n" }) {
 			Run("key Alpha2\nframes 3\n" + rotate + Drag(cx - 100, cy, cx + 100, cy) + "\nrelease LeftAlt\n" + Click(414, 48) + "\n" + Drag(x, y, x, y + 5));
 			Assert.InRange(MapPixel("heightmap", x, y), 126, 129);
+			Assert.Contains(Png(PathOf(Data + "/textures/heightmap.png")).Data, red => red > 130);
 			File.Delete(PathOf(Data + "/textures/heightmap.png"));
 		}
 	}
