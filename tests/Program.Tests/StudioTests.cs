@@ -15,7 +15,7 @@ public class StudioTests : IDisposable {
 	const string Soundfield = "Lydfelter/Unavngivet";
 	const string Data = Soundfield + "/_data";
 	const int MapX = 10, MapY = 65, MapSize = 470;	// the map view
-	const string OpenFirstSoundfield = "frames 20\n" + "mouse 600 117\nframes 2\nclick 600 117\nframes 60";	// the main menu's first soundfield button
+	const string OpenFirstSoundfield = "mouse 600 117\nframes 2\nclick 600 117\nframes 60";	// the main menu's first soundfield button
 
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-tests-" + Guid.NewGuid().ToString("N"));
 

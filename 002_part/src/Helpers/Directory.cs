@@ -23,13 +23,15 @@ namespace Helpers
 		}
 
 		/// <summary>
-		/// The files whose extension (without the dot, compared exactly) is one of extensions.
+		/// The files whose extension (without the dot, compared exactly) is one of extensions; what lies in a
+		/// folder named with a leading underscore (the program's own _data) is left out.
 		/// </summary>
 		public static string[] GetFiles(string directory, string[] extensions, bool searchSubdirectories)
 		{
 			SearchOption option = searchSubdirectories ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
 			List<string> files = new List<string>();
 			foreach(string file in System.IO.Directory.GetFiles(directory, "*", option)) {
+				if(Path.GetRelativePath(directory, file).StartsWith("_")) continue;
 				string extension = Path.GetExtension(file).TrimStart('.');
 				if(System.Array.IndexOf(extensions, extension) >= 0) files.Add(file);
 			}
