@@ -1,7 +1,7 @@
 // Stand-in for the engine: a plain replacement that lets the project's code run.
 namespace UnityEngine {
 
-// Sends OnMouseEnter/Over/Exit/Down/Up to the nearest collider under the mouse; Engine.Frame calls it once a frame.
+// Sends OnMouseEnter/Over/Exit/Down/Drag/Up to the nearest collider under the mouse; Engine.Frame calls it once a frame.
 internal static class MouseEvents {
 	static GameObject _over, _down;
 
@@ -20,6 +20,7 @@ internal static class MouseEvents {
 			if (hit != null) hit.Send("OnMouseEnter");
 		}
 		if (hit != null) hit.Send("OnMouseOver");
+		if (_down != null && Input.GetMouseButton(0)) _down.Send("OnMouseDrag");
 		if (hit != null && Input.GetMouseButtonDown(0)) {
 			_down = hit;
 			hit.Send("OnMouseDown");
