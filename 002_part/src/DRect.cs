@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class DRect : Drawable
 {
-	private float _width;
-	private float _height;
+	protected float _width;
+	protected float _height;
 	
 	public DRect(Vect2 position, DMatrix matrix, Color fill, Color stroke, float strokeWeight, float width, float height, int index) : base(matrix, fill, stroke, strokeWeight, index)
 	{
@@ -32,7 +32,7 @@ public class DRect : Drawable
 		}
 	}
 	
-	private void Build()
+	protected virtual void Build()
 	{
 		SetOutline(Scaled(Draw.d.rectVert, _width, _height), Draw.d.rectTri);
 	}
