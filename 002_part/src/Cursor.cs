@@ -13,11 +13,6 @@ public class Cursor : MonoBehaviour {
 
 	public Type type;
 
-	/// <summary>
-	/// Whether the system's own pointer shows.
-	/// </summary>
-	public static bool visible { get; set; } = true;
-
 	public Texture2D icon {
 		get { return icons[(int)type]; }
 	}

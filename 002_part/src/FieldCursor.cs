@@ -14,10 +14,6 @@ public class FieldCursor : MonoBehaviour {
 	private bool _isShown;
 	private float size;
 
-	public bool isShown {
-		get { return _isShown; }
-	}
-
 	private void Start() {
 		UpdateSize();
 	}

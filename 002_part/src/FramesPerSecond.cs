@@ -8,10 +8,6 @@ public class FramesPerSecond : MonoBehaviour {
 	private float elapsed;
 	private float _framesPerSecond;
 
-	public float framesPerSecond {
-		get { return _framesPerSecond; }
-	}
-
 	private void Update() {
 		frames++;
 		elapsed += Time.deltaTime;

@@ -5,6 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
+public enum AudioDataLoadState { Unloaded, Loaded, Failed }
 
 }

@@ -49,10 +49,6 @@ public sealed partial class AudioSource : Behaviour {
 		_startTime = Time.time;
 		_isPlaying = true;
 	}
-	public void Pause() {
-		Rebase();
-		_isPlaying = false;
-	}
 	public void Stop() {
 		_isPlaying = false;
 		_offset = 0f;

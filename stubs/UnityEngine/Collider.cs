@@ -10,8 +10,6 @@ public partial class Collider : Component {
 	public bool enabled { get; set; } = true;
 	public bool isTrigger { get; set; }
 
-	internal Bounds bounds { get { return WorldBounds(); } }
-
 	// Enabled and on an active object.
 	internal bool live { get { return enabled && gameObject.activeInHierarchy; } }
 

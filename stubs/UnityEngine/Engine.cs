@@ -62,8 +62,6 @@ public static class Engine {
 		if (!_quitCancelled) _hasQuit = true;
 		return !_quitCancelled;
 	}
-	// Sends OnApplicationPause(paused) to every behaviour.
-	public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
 	// Every live behaviour that has a message of this name gets it (private ones too).
 	internal static void SendToAll(string message, object arg = null) {
 		int n = _behaviours.Count;

@@ -41,21 +41,11 @@ public partial struct Matrix4x4 {
 		}
 	}
 
-	public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 	public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f; return m; } }
-	public bool isIdentity { get { return this == identity; } }
 
 	public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-	public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
 	public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-	public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
-	public Vector3 MultiplyPoint(Vector3 v) {
-		Vector3 r = MultiplyPoint3x4(v);
-		float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-		if (w == 0f) return r;
-		return r / w;
-	}
 	public Vector3 MultiplyPoint3x4(Vector3 v) {
 		return new Vector3(
 			m00 * v.x + m01 * v.y + m02 * v.z + m03,
@@ -78,55 +68,11 @@ public partial struct Matrix4x4 {
 		}
 		return m;
 	}
-	public static Vector4 operator *(Matrix4x4 lhs, Vector4 v) {
-		return new Vector4(
-			lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-			lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-			lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-			lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-	}
 	public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) {
 		for (int i = 0; i < 16; i++) if (lhs[i] != rhs[i]) return false;
 		return true;
 	}
 	public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
-
-	public Matrix4x4 transpose { get { return Transpose(this); } }
-	public Matrix4x4 inverse { get { return Inverse(this); } }
-
-	public static Matrix4x4 Transpose(Matrix4x4 m) {
-		Matrix4x4 t = new Matrix4x4();
-		for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = m[c, r];
-		return t;
-	}
-
-	// Cofactor inverse in double; a singular matrix gives the zero matrix.
-	public static Matrix4x4 Inverse(Matrix4x4 m) {
-		double[] a = new double[16];
-		for (int i = 0; i < 16; i++) a[i] = m[i];
-		double[] inv = new double[16];
-		inv[0] = a[5] * a[10] * a[15] - a[5] * a[11] * a[14] - a[9] * a[6] * a[15] + a[9] * a[7] * a[14] + a[13] * a[6] * a[11] - a[13] * a[7] * a[10];
-		inv[4] = -a[4] * a[10] * a[15] + a[4] * a[11] * a[14] + a[8] * a[6] * a[15] - a[8] * a[7] * a[14] - a[12] * a[6] * a[11] + a[12] * a[7] * a[10];
-		inv[8] = a[4] * a[9] * a[15] - a[4] * a[11] * a[13] - a[8] * a[5] * a[15] + a[8] * a[7] * a[13] + a[12] * a[5] * a[11] - a[12] * a[7] * a[9];
-		inv[12] = -a[4] * a[9] * a[14] + a[4] * a[10] * a[13] + a[8] * a[5] * a[14] - a[8] * a[6] * a[13] - a[12] * a[5] * a[10] + a[12] * a[6] * a[9];
-		inv[1] = -a[1] * a[10] * a[15] + a[1] * a[11] * a[14] + a[9] * a[2] * a[15] - a[9] * a[3] * a[14] - a[13] * a[2] * a[11] + a[13] * a[3] * a[10];
-		inv[5] = a[0] * a[10] * a[15] - a[0] * a[11] * a[14] - a[8] * a[2] * a[15] + a[8] * a[3] * a[14] + a[12] * a[2] * a[11] - a[12] * a[3] * a[10];
-		inv[9] = -a[0] * a[9] * a[15] + a[0] * a[11] * a[13] + a[8] * a[1] * a[15] - a[8] * a[3] * a[13] - a[12] * a[1] * a[11] + a[12] * a[3] * a[9];
-		inv[13] = a[0] * a[9] * a[14] - a[0] * a[10] * a[13] - a[8] * a[1] * a[14] + a[8] * a[2] * a[13] + a[12] * a[1] * a[10] - a[12] * a[2] * a[9];
-		inv[2] = a[1] * a[6] * a[15] - a[1] * a[7] * a[14] - a[5] * a[2] * a[15] + a[5] * a[3] * a[14] + a[13] * a[2] * a[7] - a[13] * a[3] * a[6];
-		inv[6] = -a[0] * a[6] * a[15] + a[0] * a[7] * a[14] + a[4] * a[2] * a[15] - a[4] * a[3] * a[14] - a[12] * a[2] * a[7] + a[12] * a[3] * a[6];
-		inv[10] = a[0] * a[5] * a[15] - a[0] * a[7] * a[13] - a[4] * a[1] * a[15] + a[4] * a[3] * a[13] + a[12] * a[1] * a[7] - a[12] * a[3] * a[5];
-		inv[14] = -a[0] * a[5] * a[14] + a[0] * a[6] * a[13] + a[4] * a[1] * a[14] - a[4] * a[2] * a[13] - a[12] * a[1] * a[6] + a[12] * a[2] * a[5];
-		inv[3] = -a[1] * a[6] * a[11] + a[1] * a[7] * a[10] + a[5] * a[2] * a[11] - a[5] * a[3] * a[10] - a[9] * a[2] * a[7] + a[9] * a[3] * a[6];
-		inv[7] = a[0] * a[6] * a[11] - a[0] * a[7] * a[10] - a[4] * a[2] * a[11] + a[4] * a[3] * a[10] + a[8] * a[2] * a[7] - a[8] * a[3] * a[6];
-		inv[11] = -a[0] * a[5] * a[11] + a[0] * a[7] * a[9] + a[4] * a[1] * a[11] - a[4] * a[3] * a[9] - a[8] * a[1] * a[7] + a[8] * a[3] * a[5];
-		inv[15] = a[0] * a[5] * a[10] - a[0] * a[6] * a[9] - a[4] * a[1] * a[10] + a[4] * a[2] * a[9] + a[8] * a[1] * a[6] - a[8] * a[2] * a[5];
-		double det = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
-		Matrix4x4 r = new Matrix4x4();
-		if (det == 0.0) return r;
-		for (int i = 0; i < 16; i++) r[i] = (float)(inv[i] / det);
-		return r;
-	}
 
 	public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
 		Matrix4x4 m = identity;
@@ -134,35 +80,6 @@ public partial struct Matrix4x4 {
 		m.SetColumn(1, (Vector4)(q * new Vector3(0f, s.y, 0f)));
 		m.SetColumn(2, (Vector4)(q * new Vector3(0f, 0f, s.z)));
 		m.SetColumn(3, new Vector4(pos.x, pos.y, pos.z, 1f));
-		return m;
-	}
-	public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-	public static Matrix4x4 Scale(Vector3 v) {
-		Matrix4x4 m = new Matrix4x4();
-		m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f;
-		return m;
-	}
-
-	public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) {
-		Matrix4x4 m = identity;
-		m.m00 = 2f / (right - left);
-		m.m11 = 2f / (top - bottom);
-		m.m22 = -2f / (zFar - zNear);
-		m.m03 = -(right + left) / (right - left);
-		m.m13 = -(top + bottom) / (top - bottom);
-		m.m23 = -(zFar + zNear) / (zFar - zNear);
-		return m;
-	}
-
-	public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar) {
-		float cot = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-		Matrix4x4 m = new Matrix4x4();
-		m.m00 = cot / aspect;
-		m.m11 = cot;
-		m.m22 = (zFar + zNear) / (zNear - zFar);
-		m.m23 = 2f * zFar * zNear / (zNear - zFar);
-		m.m32 = -1f;
 		return m;
 	}
 

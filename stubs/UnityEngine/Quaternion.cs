@@ -7,7 +7,6 @@ using System.Globalization;
 namespace UnityEngine {
 
 public partial struct Quaternion {
-	public const float kEpsilon = 1E-06f;
 	public float x;
 	public float y;
 	public float z;
@@ -15,28 +14,6 @@ public partial struct Quaternion {
 
 	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-	public float this[int index] {
-		get {
-			switch (index) {
-				case 0: return x;
-				case 1: return y;
-				case 2: return z;
-				case 3: return w;
-				default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-			}
-		}
-		set {
-			switch (index) {
-				case 0: x = value; break;
-				case 1: y = value; break;
-				case 2: z = value; break;
-				case 3: w = value; break;
-				default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-			}
-		}
-	}
-
-	public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 	public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 	public static Quaternion operator *(Quaternion lhs, Quaternion rhs) {
@@ -58,15 +35,7 @@ public partial struct Quaternion {
 			(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 	}
 
-	public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
-	public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
-
 	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-	public static float Angle(Quaternion a, Quaternion b) {
-		float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-		return (float)(Math.Acos(d) * 2.0) * Mathf.Rad2Deg;
-	}
 
 	public static Quaternion Inverse(Quaternion rotation) {
 		float n = Dot(rotation, rotation);
@@ -80,14 +49,6 @@ public partial struct Quaternion {
 		double half = angle * Mathf.Deg2Rad * 0.5;
 		float s = (float)Math.Sin(half) / m;
 		return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-	}
-
-	public void ToAngleAxis(out float angle, out Vector3 axis) {
-		Quaternion q = Normalized(this);
-		if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-		angle = (float)(2.0 * Math.Acos(Math.Min(q.w, 1f))) * Mathf.Rad2Deg;
-		float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-		axis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
 	}
 
 	// The engine's order: rotate about z, then x, then y.
@@ -165,20 +126,6 @@ public partial struct Quaternion {
 		return Normalized(q);
 	}
 
-	public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-	public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-
-	public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection) {
-		Vector3 a = fromDirection.normalized, b = toDirection.normalized;
-		Vector3 axis = Vector3.Cross(a, b);
-		float angle = Vector3.Angle(a, b);
-		if (axis.sqrMagnitude < 1e-12f) {
-			if (Vector3.Dot(a, b) > 0f) return identity;
-			axis = Vector3.Cross(a, Math.Abs(a.x) < 0.9f ? Vector3.right : Vector3.up);
-		}
-		return AngleAxis(angle, axis);
-	}
-
 	public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 	public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t) {
 		double dot = Dot(a, b);
@@ -194,18 +141,6 @@ public partial struct Quaternion {
 			wb = Math.Sin(t * theta) / sin;
 		}
 		return Normalized(new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb), (float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb)));
-	}
-
-	public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-	public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t) {
-		if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-		return Normalized(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-	}
-
-	public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta) {
-		float angle = Angle(from, to);
-		if (angle == 0f) return to;
-		return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
 	}
 
 	public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }

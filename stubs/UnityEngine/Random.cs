@@ -9,8 +9,6 @@ public partial class Random {
 	static int _seed = Environment.TickCount;
 	static System.Random _random = new System.Random(_seed);
 
-	public static int seed { get { return _seed; } set { _seed = value; _random = new System.Random(value); } }
-
 	// In [0, 1], both ends included.
 	public static float value { get { return (float)(_random.Next(0x1000001) / (double)0x1000000); } }
 
@@ -33,22 +31,6 @@ public partial class Random {
 				Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
 				if (v.sqrMagnitude <= 1f) return v;
 			}
-		}
-	}
-	public static Vector3 onUnitSphere {
-		get {
-			while (true) {
-				Vector3 v = insideUnitSphere;
-				float m = v.magnitude;
-				if (m > 1e-4f) return v / m;
-			}
-		}
-	}
-	public static Quaternion rotation {
-		get {
-			double u1 = _random.NextDouble(), u2 = _random.NextDouble() * 2.0 * Math.PI, u3 = _random.NextDouble() * 2.0 * Math.PI;
-			double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-			return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
 		}
 	}
 }

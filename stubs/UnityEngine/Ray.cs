@@ -14,7 +14,6 @@ public partial struct Ray {
 	public Vector3 origin { get { return _origin; } set { _origin = value; } }
 	public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
 
-	public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
 	public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", _origin, _direction); }
 }
 
