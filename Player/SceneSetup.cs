@@ -144,7 +144,7 @@ public static class SceneSetup {
 	}
 
 	// A sine that swells and fades between 0.2 and 0.8, channels interleaved, the second a fifth higher.
-	static float[] Tone(float seconds, int channels, float frequency) {
+	internal static float[] Tone(float seconds, int channels, float frequency) {
 		int frames = (int)(seconds * Rate);
 		var samples = new float[frames * channels];
 		for (int i = 0; i < frames; i++) {
@@ -154,7 +154,7 @@ public static class SceneSetup {
 		return samples;
 	}
 
-	static byte[] Wav(float[] samples, int channels) {
+	internal static byte[] Wav(float[] samples, int channels) {
 		using (var stream = new MemoryStream())
 		using (var w = new BinaryWriter(stream)) {
 			w.Write(Encoding.ASCII.GetBytes("RIFF"));

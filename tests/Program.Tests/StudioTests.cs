@@ -84,24 +84,9 @@ public class StudioTests : IDisposable {
 		return image.Data[(row * image.Width + column) * 4];
 	}
 
-	// One second of a 16-bit mono tone.
+	// One second of a 16-bit mono tone, as the player makes them.
 	static void Wav(string path, int frequency) {
-		const int rate = 22050;
-		using (var writer = new BinaryWriter(File.Create(path))) {
-			writer.Write(Encoding.ASCII.GetBytes("RIFF"));
-			writer.Write(36 + rate * 2);
-			writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-			writer.Write(16);
-			writer.Write((short)1);
-			writer.Write((short)1);
-			writer.Write(rate);
-			writer.Write(rate * 2);
-			writer.Write((short)2);
-			writer.Write((short)16);
-			writer.Write(Encoding.ASCII.GetBytes("data"));
-			writer.Write(rate * 2);
-			for (int i = 0; i < rate; i++) writer.Write((short)(8000 * Math.Sin(2 * Math.PI * frequency * i / rate)));
-		}
+		File.WriteAllBytes(path, SceneSetup.Wav(SceneSetup.Tone(1, 1, frequency), 1));
 	}
 
 	static void Jpg(string path, int width, int height) {
