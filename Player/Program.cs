@@ -2,6 +2,7 @@
 // Usage: Player SCENE [--data DIR], SCENE being studio, explorer or the class name of a MonoBehaviour of the Program assembly.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -9,7 +10,7 @@ using UnityEngine;
 
 static class PlayerProgram {
 	static readonly BlockingCollection<string> _commands = new BlockingCollection<string>();
-	static string _next;	// a command that follows the last one after a frame (the up of a click, the release of a key)
+	static readonly Queue<string> _next = new Queue<string>();	// commands that follow the last one a frame apart (the press and release of a click, the release of a key)
 	static int _wait;
 
 	static int Main(string[] args) {
@@ -37,9 +38,7 @@ static class PlayerProgram {
 		new Thread(ReadCommands) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();
 		for (long frame = 0; !Engine.hasQuit; frame++) {
-			while (_wait == 0 && (_next != null || _commands.TryTake(out _next))) {
-				string command = _next;
-				_next = null;
+			while (_wait == 0 && (_next.TryDequeue(out string command) || _commands.TryTake(out command))) {
 				try {
 					Apply(command);
 				} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
@@ -77,10 +76,13 @@ static class PlayerProgram {
 		case "up": Input.SetMouseButton(0, false); break;
 		case "click":
 			Input.SetMousePosition(float.Parse(numbers[0]), float.Parse(numbers[1]));
-			Input.SetMouseButton(0, true);
-			_next = "up";
+			_next.Enqueue("down");
+			_next.Enqueue("up");
 			break;
-		case "key": Input.SetKey(Key(rest), true); _next = "release " + rest; break;
+		case "scroll": Input.AddScroll(float.Parse(rest)); break;
+		case "pause": Engine.SendToAll("OnApplicationPause", true); break;
+		case "resume": Engine.SendToAll("OnApplicationPause", false); break;
+		case "key": Input.SetKey(Key(rest), true); _next.Enqueue("release " + rest); break;
 		case "hold": Input.SetKey(Key(rest), true); break;
 		case "release": Input.SetKey(Key(rest), false); break;
 		case "type": Input.AddText(rest); break;

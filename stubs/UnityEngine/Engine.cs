@@ -40,7 +40,7 @@ public static class Engine {
 		StepCoroutines(false);
 		SendToStarted("LateUpdate");
 		GUIFrame.Begin();
-		SendToStarted("OnGUI");
+		SendToStarted("OnGUI", GUILayout.BeginOnGUI);
 		foreach (Camera camera in Object.FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderBy(c => c.depth)) {
 			camera.gameObject.Send("OnPreRender");
 			camera.gameObject.Send("OnPostRender");
@@ -70,10 +70,13 @@ public static class Engine {
 	}
 
 	static bool Runs(MonoBehaviour b) { return b._awoken && !b._destroyed && b.enabled && b.gameObject.activeInHierarchy; }
-	static void SendToStarted(string message) {
+	static void SendToStarted(string message, Action<MonoBehaviour> before = null) {
 		int n = _behaviours.Count;
 		for (int i = 0; i < n; i++)
-			if (_behaviours[i]._started && Runs(_behaviours[i])) Invoke(_behaviours[i], message);
+			if (_behaviours[i]._started && Runs(_behaviours[i])) {
+				before?.Invoke(_behaviours[i]);
+				Invoke(_behaviours[i], message);
+			}
 	}
 
 	// Calls the message if the behaviour has it; an IEnumerator result runs as a coroutine; exceptions are logged.

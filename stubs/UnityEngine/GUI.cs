@@ -23,6 +23,7 @@ public partial class GUI {
 	static string _nextName;
 	static string _focusName;
 	static int _focusControl = -1;
+	static Vector2 _grab, _windowMove;
 
 	// GUIFrame.Begin: a new pass over the controls.
 	internal static void BeginFrame() {
@@ -57,13 +58,22 @@ public partial class GUI {
 		if (_groups.Count > 0) _groups.RemoveAt(_groups.Count - 1);
 	}
 
-	// The mouse in the current group's coordinates, or null when the group clips it away.
-	static Vector2? LocalMouse() {
+	// The mouse in the current group's coordinates, clipped away or not.
+	static Vector2 GroupMouse() {
 		Vector2 m = GUIFrame.mouse;
 		if (_groups.Count == 0) return m;
 		Group g = _groups[_groups.Count - 1];
-		if (m.x < g.x0 || m.x >= g.x1 || m.y < g.y0 || m.y >= g.y1) return null;
 		return new Vector2(m.x - g.ox, m.y - g.oy);
+	}
+
+	// The mouse in the current group's coordinates, or null when the group clips it away.
+	static Vector2? LocalMouse() {
+		Vector2 m = GUIFrame.mouse;
+		if (_groups.Count > 0) {
+			Group g = _groups[_groups.Count - 1];
+			if (m.x < g.x0 || m.x >= g.x1 || m.y < g.y0 || m.y >= g.y1) return null;
+		}
+		return GroupMouse();
 	}
 
 	static bool Over(Rect r) {
@@ -71,16 +81,31 @@ public partial class GUI {
 		return m.HasValue && m.Value.x >= r.x && m.Value.x < r.x + r.width && m.Value.y >= r.y && m.Value.y < r.y + r.height;
 	}
 
-	// A click: the left button pressed inside the control, then released inside it.
-	static bool Click(Rect r) {
+	// A control that the left button pressed inside it: held on each frame until the button is up.
+	static bool Held(Rect r) {
 		int id = _control++;
 		TakeName();
 		if (Input.GetMouseButtonDown(0) && _hot < 0 && Over(r)) _hot = id;
-		if (Input.GetMouseButtonUp(0) && _hot == id) {
-			_hot = -1;
-			return Over(r);
-		}
-		return false;
+		return _hot == id && (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0));
+	}
+
+	// A click: the left button pressed inside the control, then released inside it.
+	static bool Click(Rect r) {
+		return Held(r) && Input.GetMouseButtonUp(0) && Over(r);
+	}
+
+	// While held, the value follows the mouse across the rect: start at the left (top), end at the right (bottom).
+	static float Slide(Rect r, float value, float start, float end, bool vertical) {
+		if (!Held(r)) return value;
+		Vector2 m = GroupMouse();
+		float t = Math.Clamp(vertical ? (m.y - r.y) / r.height : (m.x - r.x) / r.width, 0f, 1f);
+		float slid = start + t * (end - start);
+		if (slid != value) changed = true;
+		return slid;
+	}
+
+	static float Scroll(float position, float delta, float room) {
+		return Math.Clamp(position + delta * 20f, 0f, Math.Max(0f, room));
 	}
 
 	static int ClickedCell(Rect position, int selected, int count, int xCount) {
@@ -125,6 +150,11 @@ public partial class GUI {
 
 	public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) {
 		TakeName();
+		// The wheel over the view scrolls it 20 pixels a line, within viewRect.
+		if (Event.current.type == EventType.ScrollWheel && Over(position)) {
+			scrollPosition.x = Scroll(scrollPosition.x, Event.current.delta.x, viewRect.width - position.width);
+			scrollPosition.y = Scroll(scrollPosition.y, Event.current.delta.y, viewRect.height - position.height);
+		}
 		PushGroup(position, scrollPosition.x, scrollPosition.y);
 		return scrollPosition;
 	}
@@ -132,7 +162,13 @@ public partial class GUI {
 	public static bool Button(Rect position, string text, GUIStyle style) { return Click(position); }
 	public static bool changed { get; set; }
 	public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-	public static void DragWindow(Rect position) { }
+	// Held, the window follows the mouse from where it was pressed.
+	public static void DragWindow(Rect position) {
+		bool pressed = Input.GetMouseButtonDown(0);
+		if (!Held(position)) return;
+		if (pressed) _grab = GroupMouse();
+		_windowMove = GroupMouse() - _grab;
+	}
 	public static void DrawTexture(Rect position, Texture image) { TakeName(); }
 	public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { TakeName(); }
 	public static void EndScrollView() { PopGroup(); }
@@ -141,8 +177,8 @@ public partial class GUI {
 		_focusControl = -1;
 	}
 	public static string GetNameOfFocusedControl() { return _focusName ?? ""; }
-	public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { TakeName(); return value; }
-	public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { TakeName(); return value; }
+	public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return Slide(position, value, leftValue, rightValue - (rightValue >= leftValue ? size : -size), false); }
+	public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return Slide(position, value, leftValue, rightValue, false); }
 	public static void Label(Rect position, Texture image, GUIStyle style) { TakeName(); }
 	public static void Label(Rect position, string text) { TakeName(); }
 	public static void Label(Rect position, string text, GUIStyle style) { TakeName(); }
@@ -166,14 +202,15 @@ public partial class GUI {
 		return !value;
 	}
 	public static int Toolbar(Rect position, int selected, string[] texts) { return ClickedCell(position, selected, texts.Length, texts.Length); }
-	public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { TakeName(); return value; }
-	public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { TakeName(); return value; }
+	public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return Slide(position, value, topValue, bottomValue - (bottomValue >= topValue ? size : -size), true); }
+	public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return Slide(position, value, topValue, bottomValue, true); }
 	public static Rect Window(int id, Rect clientRect, GUI.WindowFunction func, string text) {
 		TakeName();
+		_windowMove = Vector2.zero;
 		PushGroup(clientRect);
 		func(id);
 		PopGroup();
-		return clientRect;
+		return new Rect(clientRect.x + _windowMove.x, clientRect.y + _windowMove.y, clientRect.width, clientRect.height);
 	}
 }
 

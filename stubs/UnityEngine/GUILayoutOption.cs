@@ -5,8 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
+// A fixed width or height, -1 when not given (not part of the engine's API).
 public sealed partial class GUILayoutOption {
-	
+	internal float width = -1f, height = -1f;
 }
 
 }

@@ -24,6 +24,19 @@ public sealed partial class ParticleSystem : Component {
 		return n;
 	}
 
+	// The particles' positions, local to the transform, enclosed in world space (not part of the engine's API).
+	internal Bounds WorldBounds() {
+		if (_particles.Count == 0) return new Bounds(transform.position, Vector3.zero);
+		Vector3 min = _particles[0].position, max = min;
+		foreach (Particle p in _particles) {
+			min = Vector3.Min(min, p.position);
+			max = Vector3.Max(max, p.position);
+		}
+		var local = new Bounds();
+		local.SetMinMax(min, max);
+		return GeometryUtility.WorldBounds(local, transform.localToWorldMatrix);
+	}
+
 	public void SetParticles(Particle[] particles, int size) {
 		_particles = new List<Particle>(particles);
 		int n = Math.Min(Math.Max(size, 0), particles.Length);

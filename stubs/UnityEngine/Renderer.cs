@@ -6,7 +6,7 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine {
 
-// Draws nothing; keeps its materials and gives the world bounds of its MeshFilter's mesh.
+// Draws nothing; keeps its materials and gives the world bounds of its ParticleSystem's particles or its MeshFilter's mesh.
 public partial class Renderer : Component {
 	Material[] _materials = new Material[0];
 	bool _instanced;
@@ -16,6 +16,8 @@ public partial class Renderer : Component {
 
 	public Bounds bounds {
 		get {
+			ParticleSystem particles = GetComponent<ParticleSystem>();
+			if (particles != null) return particles.WorldBounds();
 			MeshFilter filter = GetComponent<MeshFilter>();
 			if (filter != null && filter.sharedMesh != null) return GeometryUtility.WorldBounds(filter.sharedMesh.bounds, transform.localToWorldMatrix);
 			return new Bounds(transform.position, new Vector3(0, 0, 0));

@@ -200,18 +200,76 @@ public class ScenesTests : IDisposable {
 		}
 	}
 
-	[Fact]
-	public void PainterTestPaintsWithTheColourPickedOnThePalette() {
-		PainterTest scene = Scene<PainterTest>();
-		Frames(2);
-		// The palette is shown at brightness 0, so it gives black; the canvas is 256 square at the top middle.
-		Click(600, 780);
-		Press(640, 128);
+	static void Stroke(float x, float y) {
+		Press(x, y);
 		Frames(5);
 		Input.SetMouseButton(0, false);
 		Frames(1);
-		Assert.True(scene.outputTexture.GetPixel(128, 128).grayscale < 0.1f);
+	}
+
+	[Fact]
+	public void PainterTestPaintsWithThePaletteColourAtTheSlidersBrightnessAndErasesWithItsTool() {
+		PainterTest scene = Scene<PainterTest>();
+		Frames(2);
+		// The brightness slider (492..502 x 768..800, 1 at the top) set halfway, the white palette gives grey; the canvas is 256 square at the top middle.
+		Click(497, 784);
+		Click(600, 780);
+		Stroke(640, 128);
+		Color grey = scene.outputTexture.GetPixel(128, 128);
+		Assert.InRange(grey.grayscale, 0.4f, 0.6f);
 		Assert.Equal(Color.white, scene.outputTexture.GetPixel(10, 10));
+
+		// The tool toggles stack under TOOLS from (20, 20), a line of 20 and a gap of 4 each: ERASE is the second.
+		Click(60, 78);
+		Stroke(640, 128);
+		Assert.True(scene.outputTexture.GetPixel(128, 128).a < grey.a - 0.1f);
+	}
+
+	[Fact]
+	public void SoundLoopTestButtonsStopAndPlayItsSourceAndTheToggleEndsTheLoop() {
+		SoundLoopTest scene = Scene<SoundLoopTest>();
+		AudioSource source = scene.GetComponent<AudioSource>();
+		Frames(1);
+		// Play, Stop and loop span the screen from the top, a line of 20 and a gap of 4 each.
+		Click(300, 34);
+		Assert.False(source.isPlaying);
+		Click(300, 10);
+		Assert.True(source.isPlaying);
+		Click(300, 58);
+		Assert.False(source.loop);
+	}
+
+	[Fact]
+	public void SculptureTestTwistSliderTurnsTheTop() {
+		SculptureTest scene = Scene<SculptureTest>();
+		Frames(2);
+		Mesh mesh = scene.GetComponent<MeshFilter>().sharedMesh;
+		Sculptor sculptor = (Sculptor)Field(scene, "sculptor");
+		Vector3 top = mesh.vertices[sculptor.rings * sculptor.segments];
+		// The third row of the area at (10, 340), 220 wide: the 140 px slider ends at its right; dragged past its end, it twists the top half round.
+		Press(200, 398);
+		Input.SetMousePosition(400, 398);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(2);
+		Vector3 twisted = mesh.vertices[sculptor.rings * sculptor.segments];
+		Assert.Equal(-top.x, twisted.x, 3);
+		Assert.Equal(-top.z, twisted.z, 3);
+	}
+
+	[Fact]
+	public void GUIFocusTestLabelTakesTheFieldsTextOnReturn() {
+		GUIFocusTest scene = Scene<GUIFocusTest>();
+		Frames(2);
+		// The 200 px field is centred on the screen with the label under it.
+		Click(640, 388);
+		Input.AddText("abc");
+		Frames(1);
+		Input.SetKey(KeyCode.Return, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Return, false);
+		Frames(1);
+		Assert.Equal("enter text hereabc", Field(scene, "actualTitle"));
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class StudioTests : IDisposable {
 	const string Soundfield = "Lydfelter/Unavngivet";
 	const string Data = Soundfield + "/_data";
 	const int MapX = 10, MapY = 65, MapSize = 470;	// the map view
-	const string OpenFirstSoundfield = "mouse 600 117\nframes 2\nclick 600 117\nframes 60";	// the main menu's first soundfield button
+	const string OpenFirstSoundfield = "click 600 117\nframes 60";	// the main menu's first soundfield button
 
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -23,17 +23,27 @@ public class StudioTests : IDisposable {
 		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
 	}
 
-	// Starts after the studio had time to sync and open the soundfield.
-	string Run(string commands) {
+	// Starts after the studio had time to sync and open the soundfield. With `meanwhile`, that runs once the output shows `shown`, then `more` is typed.
+	string Run(string commands, string shown = null, Action meanwhile = null, string more = "") {
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
 		foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "studio", "--data", _dir }) start.ArgumentList.Add(arg);
+		var output = new StringBuilder();
+		Func<string> text = () => { lock (output) return output.ToString(); };
 		using (Process player = Process.Start(start)) {
-			player.StandardInput.Write("frames 40\n" + commands + "\nframes 5\nquit\n");
+			player.OutputDataReceived += (sender, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
+			player.BeginOutputReadLine();
+			player.StandardInput.Write("frames 40\n" + commands + "\n");
+			if (meanwhile != null) {
+				player.StandardInput.Flush();
+				for (int i = 0; i < 600 && !text().Contains(shown); i++) System.Threading.Thread.Sleep(100);
+				meanwhile();
+			}
+			player.StandardInput.Write(more + "\nframes 5\nquit\n");
 			player.StandardInput.Close();
-			System.Threading.Tasks.Task<string> output = player.StandardOutput.ReadToEndAsync();
 			if (!player.WaitForExit(120000)) player.Kill(true);
-			Assert.True(player.HasExited && player.ExitCode == 0, output.Result);
-			return output.Result;
+			player.WaitForExit();
+			Assert.True(player.HasExited && player.ExitCode == 0, text());
+			return text();
 		}
 	}
 
@@ -135,6 +145,15 @@ public class StudioTests : IDisposable {
 		Assert.DoesNotContain("starting oggenc", output);
 		Assert.False(File.Exists(PathOf(Data + "/sounds/birds.ogg")));
 		Assert.Equal(new[] { "wind.wav" }, Xml().Element("sounds").Elements("item").Select(item => item.Element("_fileName").Value));
+	}
+
+	[Fact]
+	public void ASoundDroppedWhileThePlayerIsPausedIsLoadedOnResume() {
+		OpenedWorkspace();
+		// The pause saves the soundfield; the resume syncs the workspace with what changed meanwhile.
+		string output = Run("pause\nframes 5", "Workspace: saving Unavngivet", () => Wav(PathOf(Soundfield + "/drop.wav"), 440), "resume\nframes 120");
+		Assert.Contains("StudioManger: drop.wav was added to active soundfield", output);
+		Assert.True(File.Exists(PathOf(Data + "/sounds/drop.ogg")));
 	}
 
 	[Fact]
