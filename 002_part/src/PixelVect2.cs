@@ -22,8 +22,8 @@ public struct PixelVect2 {
 
 	public float magnitude { get { return (float)Math.Sqrt((double)x * x + (double)y * y); } }
 
-	// Radians from the x axis, -PI..PI.
-	public float angle { get { return (float)Math.Atan2(y, x); } }
+	// Radians from the x axis, 0..2 PI.
+	public float angle { get { double a = Math.Atan2(y, x); return (float)(a < 0 ? a + 2 * Math.PI : a); } }
 
 	public void Set(int x, int y) {
 		this.x = x;

@@ -270,6 +270,23 @@ public class ScenesTests : IDisposable {
 	}
 
 	[Fact]
+	public void NanoGUITestsWheelGivesTheHueOfThePointersAngle() {
+		NanoGUITest scene = Scene<NanoGUITest>();
+		Frames(2);
+		// The wheel's 64 px texture is centred at 582, 52; hue is the pointer's angle plus 90 degrees. Picks 6 px above and below the left horizontal give that hue's HSV colour at value 1.
+		foreach (int dy in new[] { -6, 6 }) {
+			Press(582 - 28, 52 + dy);
+			Frames(2);
+			float hue = (float)(Math.Atan2(dy, -28) * 180 / Math.PI) + 450, sat = Mathf.Sqrt(28 * 28 + dy * dy) / 32;
+			Color color = ((NanoColorWheel)Field(scene, "colorSelector")).color;
+			foreach (var (n, channel) in new[] { (5, color.r), (3, color.g), (1, color.b) }) {
+				float k = (n + hue / 60) % 6;
+				Assert.Equal(1 - sat * Mathf.Clamp01(Mathf.Min(k, 4 - k)), channel, 2);
+			}
+		}
+	}
+
+	[Fact]
 	public void NanoGUITestLogsButtonEvents() {
 		string output = Run("NanoGUITest", "frames 2\nclick 52 132\nframes 2\nmouse 52 172\ndown\nframes 3\nup\nframes 2");
 		Assert.Contains("button activation: ", output);
