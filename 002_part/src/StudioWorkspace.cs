@@ -670,10 +670,8 @@ public class StudioWorkspace
 		
 		string[] directories = Directory.GetDirectories(directoryPath);
 		
-		// GetFileNameWithoutExtension would cut off anything after a dot in a folder name. For
-		// example, "Field.v2" becomes "Field".
 		for(int i=0; i<directories.Length; i++)
-			directories[i] = Path.GetFileNameWithoutExtension(directories[i]);
+			directories[i] = Path.GetFileName(directories[i]);
 		
 		return directories;
 	}

@@ -258,22 +258,23 @@ public class StudioTests : IDisposable {
 	[Fact]
 	public void TheWorkspaceFollowsAddedRenamedAndRemovedFoldersAndFiles() {
 		OpenedWorkspace("wind.wav");
-		Directory.CreateDirectory(PathOf("Lydfelter/Skov"));
+		Directory.CreateDirectory(PathOf("Lydfelter/Sande.2"));
 		Directory.Move(PathOf(Soundfield), PathOf("Lydfelter/Hav"));
 		File.Move(PathOf("Lydfelter/Hav/wind.wav"), PathOf("Lydfelter/Hav/Blæst.wav"));
 		string output = Run("frames 60");
 
-		Assert.Contains("A soundfield titled 'Skov' was created in the workspace folder", output);
+		Assert.Contains("A soundfield titled 'Sande.2' was created in the workspace folder", output);
 		Assert.Contains("A soundfield titled 'Unavngivet' was renamed to 'Hav' since last session", output);
 		Assert.Contains("Workspace: wind.wav is missing from Hav and will be forgotten", output);
-		Assert.True(File.Exists(PathOf("Lydfelter/Skov/_data/soundfield.xml")));
+		Assert.True(File.Exists(PathOf("Lydfelter/Sande.2/_data/soundfield.xml")));
+		Assert.False(Directory.Exists(PathOf("Lydfelter/Sande")));
 		Assert.Equal("Hav", (string)XElement.Load(PathOf("Lydfelter/Hav/_data/soundfield.xml")).Element("_title"));
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/Blaest.wav")));
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/Blaest.ogg")));
 		Assert.False(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/wind.ogg")));
 
 		// Removed folders are forgotten; an empty workspace gets a new untitled soundfield.
-		Directory.Delete(PathOf("Lydfelter/Skov"), true);
+		Directory.Delete(PathOf("Lydfelter/Sande.2"), true);
 		Directory.Delete(PathOf("Lydfelter/Hav"), true);
 		Assert.Contains("A soundfield titled 'Unavngivet' was created in the workspace folder", Run("frames 10"));
 		Assert.Equal(new[] { "Unavngivet" }, Directory.GetDirectories(PathOf("Lydfelter")).Select(Path.GetFileName));
