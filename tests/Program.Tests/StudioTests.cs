@@ -224,10 +224,13 @@ public class StudioTests : IDisposable {
 		Assert.Contains("\"TranslatorLanguage\":\"English\"", File.ReadAllText(PathOf("PlayerPrefs.json")));
 		Assert.InRange(MapPixel("heightmap", x, y), 126, 129);
 		Assert.NotInRange(MapPixel("heightmap", x2, y2), 126, 129);
-		// After the restart the new soundfield of an emptied workspace is named in English.
+		// After the restart the new soundfield of an emptied workspace is named in English; that start shows the main menu, where Portuguese (below English) is chosen for the next.
+		Directory.Delete(PathOf("Lydfelter"), true);
+		Run("frames 10\n" + Click(1046, 224));
+		Assert.True(Directory.Exists(PathOf("Lydfelter/Untitled")));
 		Directory.Delete(PathOf("Lydfelter"), true);
 		Run("frames 10");
-		Assert.True(Directory.Exists(PathOf("Lydfelter/Untitled")));
+		Assert.True(Directory.Exists(PathOf("Lydfelter/Sem nome")));
 	}
 
 	[Fact]
