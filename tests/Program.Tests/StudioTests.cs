@@ -243,10 +243,13 @@ public class StudioTests : IDisposable {
 		Assert.Contains("\"TranslatorLanguage\":\"English\"", File.ReadAllText(PathOf("PlayerPrefs.json")));
 		Assert.InRange(MapPixel("heightmap", x, y), 126, 129);
 		Assert.NotInRange(MapPixel("heightmap", x2, y2), 126, 129);
-		// After the restart the new soundfield of an emptied workspace is named in English.
+		// After the restart the new soundfield of an emptied workspace is named in English; that start shows the main menu, where Portuguese (below English) is chosen for the next.
+		Directory.Delete(PathOf("Lydfelter"), true);
+		Run("frames 10\n" + Click(1046, 224));
+		Assert.True(Directory.Exists(PathOf("Lydfelter/Untitled")));
 		Directory.Delete(PathOf("Lydfelter"), true);
 		Run("frames 10");
-		Assert.True(Directory.Exists(PathOf("Lydfelter/Untitled")));
+		Assert.True(Directory.Exists(PathOf("Lydfelter/Sem nome")));
 	}
 
 	[Fact]
@@ -277,22 +280,23 @@ public class StudioTests : IDisposable {
 	[Fact]
 	public void TheWorkspaceFollowsAddedRenamedAndRemovedFoldersAndFiles() {
 		OpenedWorkspace("wind.wav");
-		Directory.CreateDirectory(PathOf("Lydfelter/Skov"));
+		Directory.CreateDirectory(PathOf("Lydfelter/Sande.2"));
 		Directory.Move(PathOf(Soundfield), PathOf("Lydfelter/Hav"));
 		File.Move(PathOf("Lydfelter/Hav/wind.wav"), PathOf("Lydfelter/Hav/Blæst.wav"));
 		string output = Run("frames 60");
 
-		Assert.Contains("A soundfield titled 'Skov' was created in the workspace folder", output);
+		Assert.Contains("A soundfield titled 'Sande.2' was created in the workspace folder", output);
 		Assert.Contains("A soundfield titled 'Unavngivet' was renamed to 'Hav' since last session", output);
 		Assert.Contains("Workspace: wind.wav is missing from Hav and will be forgotten", output);
-		Assert.True(File.Exists(PathOf("Lydfelter/Skov/_data/soundfield.xml")));
+		Assert.True(File.Exists(PathOf("Lydfelter/Sande.2/_data/soundfield.xml")));
+		Assert.False(Directory.Exists(PathOf("Lydfelter/Sande")));
 		Assert.Equal("Hav", (string)XElement.Load(PathOf("Lydfelter/Hav/_data/soundfield.xml")).Element("_title"));
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/Blaest.wav")));
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/Blaest.ogg")));
 		Assert.False(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/wind.ogg")));
 
 		// Removed folders are forgotten; an empty workspace gets a new untitled soundfield.
-		Directory.Delete(PathOf("Lydfelter/Skov"), true);
+		Directory.Delete(PathOf("Lydfelter/Sande.2"), true);
 		Directory.Delete(PathOf("Lydfelter/Hav"), true);
 		Assert.Contains("A soundfield titled 'Unavngivet' was created in the workspace folder", Run("frames 10"));
 		Assert.Equal(new[] { "Unavngivet" }, Directory.GetDirectories(PathOf("Lydfelter")).Select(Path.GetFileName));
