@@ -93,8 +93,7 @@ public class ArcPart : MeshPart, IColoredMeshPart
 		{
 			return _radius;
 		}
-		// Clamping applies to the stored radius, but the diameter is derived from the unclamped
-		// value.
+		// Clamping applies to the stored radius, and the diameter is derived from it.
 		set
 		{
 			if (value == _radius)
@@ -102,8 +101,10 @@ public class ArcPart : MeshPart, IColoredMeshPart
 
 			_radius = value;
 			if (_radius < 0) _radius = 0;
-			_diameter = value * 2;
+			_diameter = _radius * 2;
 			_dirtyVertices = true;
+			// Projected UVs follow the inner/outer ratio.
+			_dirtyUVs = true;
 		}
 	}
 	
@@ -119,8 +120,7 @@ public class ArcPart : MeshPart, IColoredMeshPart
 		{
 			return _diameter;
 		}
-		// Same as radius: a negative input is clamped only on the diameter, the radius keeps half
-		// the raw value.
+		// Same as radius: a negative input is clamped, and the radius is half the clamped value.
 		set
 		{
 			if (value == _diameter)
@@ -128,8 +128,9 @@ public class ArcPart : MeshPart, IColoredMeshPart
 
 			_diameter = value;
 			if (_diameter < 0) _diameter = 0;
-			_radius = value * 0.5f;
+			_radius = _diameter * 0.5f;
 			_dirtyVertices = true;
+			_dirtyUVs = true;
 		}
 	}
 	
@@ -153,6 +154,7 @@ public class ArcPart : MeshPart, IColoredMeshPart
 			_width = value;
 			if (_width < 0) _width = 0;
 			_dirtyVertices = true;
+			_dirtyUVs = true;
 		}
 	}
 	
@@ -290,9 +292,9 @@ public class ArcPart : MeshPart, IColoredMeshPart
 			if (innerRadius <= 0) innerRadius = 0;
 			float outerRadius = _radius + (_width * 0.5f);
 
-			// A full 360 degree ring only when end is exactly begin + 360; other spans take the
-			// partial path.
-			if (_angleEnd == _angleBegin + 360)
+			// A full ring when the span is a whole number of turns, either way; other spans take
+			// the partial path.
+			if ((_angleEnd - _angleBegin) % 360 == 0)
 			{
 				int chunkCount = _resolution;
 
@@ -342,12 +344,15 @@ public class ArcPart : MeshPart, IColoredMeshPart
 							}
 							case UVMapping.ProjectedFit:
 							{
+								// Inner UVs are scaled by the real inner/outer ratio, as on a
+								// partial arc, outer ones sit on the half-radius circle around
+								// (0.5, 0.5).
+								float multiplier = 0f;
+								if (outerRadius != 0)
+									multiplier = innerRadius / outerRadius * 0.5f;
 								for (int i = 0; i < circleLookup.Length; i++)
 								{
-									// Inner UVs sit on a quarter-radius circle regardless of the
-									// real inner radius, outer ones on the half-radius circle
-									// around (0.5, 0.5).
-									_uvs[position++] = new Vector2(circleLookup[i].x * 0.25f + 0.5f, circleLookup[i].y * 0.25f + 0.5f); //inner
+									_uvs[position++] = new Vector2(circleLookup[i].x * multiplier + 0.5f, circleLookup[i].y * multiplier + 0.5f); //inner
 									_uvs[position++] = new Vector2(circleLookup[i].x * 0.5f + 0.5f, circleLookup[i].y * 0.5f + 0.5f); //outer
 								}
 

@@ -181,12 +181,12 @@ public struct DMatrix
 	/// </summary>
 	public void SkewX(float angle)
 	{
-		Apply(1f,0f,1f,angle,0f,0f);
+		Apply(1f,angle,0f,0f,1f,0f);
 	}
 	
 	public void SkewY(float angle)
 	{
-		Apply(1f,0f,1f,0f,angle,0f);
+		Apply(1f,0f,0f,angle,1f,0f);
 	}
 	
 	public void Apply(DMatrix source)
@@ -355,7 +355,7 @@ public struct DMatrix
 	/// </summary>
 	public bool IsWarped()
 	{
-		return (m00 != 1f || (m01 != 0f && m10 != 0f) || m11 != 1f);
+		return (m00 != 1f || m01 != 0f || m10 != 0f || m11 != 1f);
 	}
 	
 	/// <summary>

@@ -218,7 +218,17 @@ public class ExplorerManager : MonoBehaviour {
 			yield return 0;
 		}
 		
+		// A failed request ends the load, and the menu stays as it is.
+		if ( !string.IsNullOrEmpty( download.error ) ) {
+			Debug.Log("ExplorerManager: could not load "+remoteSoundfield.title+": "+download.error);
+			download.Dispose();
+			isLoading = false;
+			gui.HideProgressBar();
+			yield break;
+		}
+		
 		string xml = download.text;
+		download.Dispose();
 		
 		// Preview textures already fetched for the box are reused instead of downloaded again.
 		remoteSoundfield.soundfield = Soundfield.LoadXml( xml );

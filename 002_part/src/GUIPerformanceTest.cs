@@ -122,13 +122,13 @@ public class GUIPerformanceTest : MonoBehaviour
 		case RenderMode.GUILAYOUT:
 			GUILayout.BeginHorizontal();
 			for (int i = 0; i < COUNT; i++) {
-				// Opens a new column at the first button of each column. If the last column is
-				// only part full, its EndVertical is never called.
+				// Opens a new column at the first button of each column and closes it at its last
+				// button, or at the very last button when the last column is only part full.
 				if (i % buttonsPerColumn == 0) {
 					GUILayout.BeginVertical();	
 				}
 				GUILayout.Button("soft_"+i, GUILayout.Width(BUTTON_WIDTH), GUILayout.Height(BUTTON_HEIGHT));
-				if (i % buttonsPerColumn == buttonsPerColumn - 1) {
+				if (i % buttonsPerColumn == buttonsPerColumn - 1 || i == COUNT - 1) {
 					GUILayout.EndVertical();	
 				}
 			}

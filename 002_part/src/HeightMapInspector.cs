@@ -148,10 +148,8 @@ public class HeightMapInspector : MapInspector {
 				);
 			brushDisplay.texture = painter.brushPreview;
 			OnSizeSliderChanged(0.5f);
-			// The raw slider value 0.5 is passed here, whereas the slider itself starts at
-			// InverseLerp of 0.5, so the painter and slider can disagree until the force is next
-			// changed.
-			OnOpacitySliderChanged(0.5f);
+			// The slider starts at InverseLerp of 0.5, which maps back to the tools' opacity 0.5.
+			OnOpacitySliderChanged(opacitySlider.value);
 		} else {
 			painter.canvas = Global.activeSoundfield.heightmap;
 		}

@@ -232,8 +232,9 @@ public class InfoInspector : MapInspector {
 	}
 	
 	private void ShowNextPhoto() {
-		// With no photos, photoNum and the displayed texture stay unchanged.
+		// With no photos, photoNum stays unchanged and no texture is displayed.
 		if (Global.activeSoundfield.photos.Count == 0) {
+			this.photo.texture = null;
 			return;
 		}
 		

@@ -333,7 +333,7 @@ public class MeshCompound : MonoBehaviour
 					vertices[vertexPosition + i] = partMatrices[partIndex].MultiplyPoint3x4(rawVertices[i]);
 			}
 
-			if (part.hasDirtyTriangles || dirtyHiddenState || partListChanged || triangleArrayChanged)
+			if (part.hasDirtyTriangles || dirtyHiddenState || partListChanged || triangleArrayChanged || vertexArraysChanged)
 			{
 				int[] rawTriangles = part.triangles;
 				for (int i = 0; i < rawTriangles.Length; i++)
@@ -356,6 +356,7 @@ public class MeshCompound : MonoBehaviour
 				for (int i = 0; i < rawTangents.Length; i++)
 				{
 					tangents[vertexPosition + i] = partMatrices[partIndex].MultiplyVector(rawTangents[i]);
+					tangents[vertexPosition + i].w = rawTangents[i].w;
 				}
 			}
 
@@ -373,7 +374,7 @@ public class MeshCompound : MonoBehaviour
 		// array.
 		if (dirtyVertices || dirtyTransform || dirtyHiddenState || partListChanged || vertexArraysChanged)
 			mesh.vertices = vertices;
-		if (dirtyTriangles || dirtyHiddenState || partListChanged || triangleArrayChanged)
+		if (dirtyTriangles || dirtyHiddenState || partListChanged || triangleArrayChanged || vertexArraysChanged)
 			mesh.triangles = triangles;
 		if (dirtyNormals || dirtyTransform || dirtyHiddenState || partListChanged || vertexArraysChanged)
 			mesh.normals = normals;

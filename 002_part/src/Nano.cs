@@ -1093,11 +1093,13 @@ public class Nano
 	public static NanoSlider Slider( NanoBin parent, PixelRect relativeRect, NanoSliderStyle style, float value )
 	{
 		if( !ok ) Nano.Init();
+		// Without a style, or a handle whose idle state has a texture, the slider is not made and
+		// null is returned, so callers must check the result.
 		if( style == null )
+		{
 			Debug.LogWarning("Nano: all nano images needs a style");
-		// Without a handle whose idle state has a texture the slider is not made and null is
-		// returned, so callers must check the result. A null style is only warned about here and
-		// then throws when its handle is read.
+			return null;
+		}
 		if( style.handle == null )
 		{
 			Debug.LogWarning("Nano: slider needs a handle texture");
@@ -1740,10 +1742,9 @@ public class Nano
 			NanoBin nbin = no as NanoBin;
 			if( nbin.parent != null )
 				nbin.parent.children.Remove( nbin );
-			// This loop recurses into each child while the child's own Forget may remove itself
-			// from this same children list, so the order of this step relative to the reverse loop
-			// below matters when changing it.
-			foreach( NanoBin child in nbin.children )
+			// This loop recurses into each child of a copy of the list, since the child's own Forget
+			// removes itself from this same children list.
+			foreach( NanoBin child in nbin.children.ToArray() )
 				Forget( (NanoObject)child );
 			
 			// Walking backwards keeps the indices valid while each Forget call removes the child

@@ -20,6 +20,8 @@ public class NanoButton : NanoImage
 
     protected NanoAction OnActivation;
     protected string tooltip;
+    // A pressed radio or toggle button dragged outside has fired its exit event.
+    protected bool _pressedOutside;
 
     NanoLabel label = null;
     public NanoButton(NanoBin parent, PixelRect relativeRect, NanoStyle style) : base(parent, relativeRect, style)
@@ -37,8 +39,8 @@ public class NanoButton : NanoImage
         labels.Add(label);
 
         // The style must be a NanoButtonStyle; any other style makes the cast null and this line
-        // throws.
-        label.nanoTexture.tint = (_style as NanoButtonStyle).textColorIdle;
+        // throws. The tint follows the state the parent setter gave.
+        UpdateLabelColor();
     }
     /// <summary>
     /// The default label.
@@ -138,8 +140,9 @@ public class NanoButton : NanoImage
             switch (Nano.mouse.state)
             {
                 case (NanoMouse.State.IDLE):
-                    // The enter event fires once per hover, not on every frame.
-                    if (_state != NanoState.EXCITED)
+                    // The enter event fires once per hover, not on every frame, nor again when a
+                    // click's ACTIVE state is still pending its revert.
+                    if (_state != NanoState.EXCITED && _state != NanoState.ACTIVE)
                     {
                         state = NanoState.EXCITED;
                         if (OnEnter != null)
@@ -416,17 +419,16 @@ public class NanoRadioButton : NanoButton
 
                 // The first radio button under a parent starts ACTIVE and later ones start IDLE.
                 // Only the exact NanoRadioButton type is counted. Every sibling must be a
-                // NanoImage for the foreach cast. Setting _state directly leaves the label tint
-                // unchanged.
+                // NanoImage for the foreach cast.
                 foreach (NanoImage elt in _parent.children)
                 {
                     if (elt != this && elt.GetType() == typeof(NanoRadioButton))
                     {
-                        _state = NanoState.IDLE;
+                        state = NanoState.IDLE;
                         return;
                     }
                 }
-                _state = NanoState.ACTIVE;
+                state = NanoState.ACTIVE;
             }
         }
     }
@@ -447,6 +449,7 @@ public class NanoRadioButton : NanoButton
         }
         if (_absoluteRect.Contains(Nano.mouse.position))
         {
+            _pressedOutside = false;
             switch (Nano.mouse.state)
             {
                 case (NanoMouse.State.IDLE):
@@ -471,12 +474,14 @@ public class NanoRadioButton : NanoButton
         }
         else
         {
-            // A PRESSED button stays PRESSED outside, though OnExit still fires; the up handler
-            // returns it to IDLE.
-            if (_state != NanoState.IDLE && _state != NanoState.ACTIVE)
+            // A PRESSED button stays PRESSED outside, though OnExit fires once on leaving; the up
+            // handler returns it to IDLE.
+            if (_state != NanoState.IDLE && _state != NanoState.ACTIVE && !_pressedOutside)
             {
                 if (_state == NanoState.EXCITED)
                     state = NanoState.IDLE;
+                else
+                    _pressedOutside = true;
                 if (OnExit != null)
                     OnExit();
             }
@@ -558,6 +563,7 @@ public class NanoRadioButton : NanoButton
                 }
             }
         }
+        _pressedOutside = false;
         Nano.mouse.UnbindUpEvent(OnMouseUp);
     }
 }
@@ -596,6 +602,7 @@ public class NanoToggleButton : NanoButton
         {
             if (_absoluteRect.Contains(Nano.mouse.position))
             {
+                _pressedOutside = false;
                 switch (Nano.mouse.state)
                 {
                     case (NanoMouse.State.IDLE):
@@ -636,13 +643,15 @@ public class NanoToggleButton : NanoButton
             else
             {
                 // Leaving undoes only the hover part of the state; a pressed state is left for the
-                // up handler.
-                if (_state != NanoState.IDLE && _state != NanoState.ACTIVE)
+                // up handler, and its exit fires once.
+                if (_state != NanoState.IDLE && _state != NanoState.ACTIVE && !_pressedOutside)
                 {
                     if (_state == NanoState.EXCITED)
                         state = NanoState.IDLE;
                     else if (_state == NanoState.ACTIVE_EXCITED)
                         state = NanoState.ACTIVE;
+                    else
+                        _pressedOutside = true;
 
                     if (OnExit != null)
                         OnExit();
@@ -726,11 +735,12 @@ public class NanoToggleButton : NanoButton
                 if (OnUp != null)
                     OnUp();
             }
-            else //if mouse is/went outside button, turn button back to IDLE
+            else //if mouse is/went outside button, turn button back to IDLE, or ACTIVE if it was
             {
-                state = NanoState.IDLE;
+                state = (_state == NanoState.ACTIVE_PRESSED) ? NanoState.ACTIVE : NanoState.IDLE;
             }
         }
+        _pressedOutside = false;
         Nano.mouse.UnbindUpEvent(OnMouseUp);
     }
 }

@@ -229,15 +229,21 @@ public class NanoColorWheel : NanoImage
                     OnChange(color);
             }
 
-            int locatorX = (relPos.x - (int)(locator.style.width * 0.5f));
-            int locatorY = (relPos.y - (int)(locator.style.height * 0.5f));
-            locator.SetPosition(locatorX, locatorY);
+            // A style without a locator leaves the wheel without one.
+            if (locator != null)
+            {
+                int locatorX = (relPos.x - (int)(locator.style.width * 0.5f));
+                int locatorY = (relPos.y - (int)(locator.style.height * 0.5f));
+                locator.SetPosition(locatorX, locatorY);
+            }
             yield return 0;
         }
     }
 
     void UpdateLocatorPositionFromColor()
     {
+        if (locator == null)
+            return;
         float maxDist = _style.width * 0.5f;
 
         float angle = _hue * Mathf.Deg2Rad - 0.5f * Mathf.PI;

@@ -32,7 +32,8 @@ public class NanoMonoWindow : MonoBehaviour
 		GL.PushMatrix();
 		// The camera rect is set from the window each frame, so moving or resizing the window
 		// takes effect on the next render.
-		GetComponent<Camera>().pixelRect = new Rect( window.absoluteX, window.absoluteY, window.width, window.height );
+		// The rect counts y from the bottom, as the viewport below does.
+		GetComponent<Camera>().pixelRect = new Rect( window.absoluteX, Screen.height - window.absoluteY - window.height, window.width, window.height );
 		GL.LoadPixelMatrix( window.absoluteX, window.absoluteX + window.width, window.absoluteY + window.height, window.absoluteY );
 		// GL.Viewport counts y from the bottom; a window at y 100, height 200 on a 1080 screen
 		// starts at 1080 - 100 - 200 = 780.

@@ -196,6 +196,9 @@ public class NanoWindow : NanoImage
 
 	public void ScrollToPosition(int targetY)
 	{
+		// A window without a scrollbar does not scroll.
+		if(scroll == null)
+			return;
 		int min;
 		int max;
 		FindContentMinMax(out min, out max);

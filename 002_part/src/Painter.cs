@@ -279,8 +279,9 @@ public class Painter
 	// update the brush preview - tons of iterating going on when ya need it
 	private void UpdateBrushPreview()
 	{		
-		// This offset centres the brush in the preview; the same offset is used for rows.
+		// These offsets centre the brush in the preview, one for columns and one for rows.
 		int originX  = Mathf.CeilToInt(((float)_brushPreview.width - (float)_brushPixelSize) * 0.5f);
+		int originY  = Mathf.CeilToInt(((float)_brushPreview.height - (float)_brushPixelSize) * 0.5f);
 			
 		Color col;
 		switch(_tool)
@@ -300,9 +301,9 @@ public class Painter
 				{
 					int canvasI = y*_brushPreview.width+x;
 					
-					if(x > originX && x < _brushPreview.width - originX && y > originX && y < _brushPreview.height - originX)
+					if(x > originX && x < _brushPreview.width - originX && y > originY && y < _brushPreview.height - originY)
 					{
-						int brushY = y - originX;
+						int brushY = y - originY;
 						int brushX = x - originX;
 						int brushI = brushY * _brushPixelSize + brushX;
 
@@ -325,13 +326,15 @@ public class Painter
 				brushPreviewPixels[i] = Color.clear;
 			}
 			
-			PixelRect brushRect = new PixelRect(originX, originX, _brushPixelSize, _brushPixelSize);
+			PixelRect brushRect = new PixelRect(originX, originY, _brushPixelSize, _brushPixelSize);
+			// A brush wider than the preview is cut to it.
+			brushRect.Trim(new PixelRect(0, 0, _brushPreview.width, _brushPreview.height));
 			
 			int halfParticleWidth = (int)(_sprayParticlePixelSize*0.5f);
 			for(int i = 0; i < sprayPreviewUV.Length; i++)
 			{
 				int particleCenterX = (int)(sprayPreviewUV[i].x * _brushPixelSize) + originX;
-				int particleCenterY = (int)(sprayPreviewUV[i].y * _brushPixelSize) + originX;
+				int particleCenterY = (int)(sprayPreviewUV[i].y * _brushPixelSize) + originY;
 		        
 				PixelRect particleRect = 
 				new PixelRect(particleCenterX - halfParticleWidth, particleCenterY - halfParticleWidth, _sprayParticlePixelSize, _sprayParticlePixelSize);
@@ -345,7 +348,7 @@ public class Painter
 					for(int x = particleRect.xMin; x < particleRect.xMax; x++)
 					{
 					    int canvasI = y*_brushPreview.width+x; // get the actual canvas pixel object
-					    int brushI = (y - originX)*_brushPixelSize+(x - originX);
+					    int brushI = (y - originY)*_brushPixelSize+(x - originX);
 					    int particleI = (y - particleRect.yMin) * _sprayParticlePixelSize + (x - particleRect.xMin); // get the current pixel associated index in the brush
 
                         brushPreviewPixels[canvasI] += col * sprayAlphaValues[particleI] * brushAlphaValues[brushI];

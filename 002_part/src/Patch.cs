@@ -384,8 +384,11 @@ public class Patch : MonoBehaviour {
 
 		// outside patch?
 		if(x0 < 0 || y0 < 0 || x0 > segments - 1 || y0 > segments - 1) {
-			return _p;
+			return transform.TransformPoint(_p);
 		}
+		// The far edge lies in the last cell, at its end.
+		if(x0 == segments - 1) { x0--; tx = 1f; }
+		if(y0 == segments - 1) { y0--; ty = 1f; }
 
 		Vector3 v1 = deformedVertPosition[I(x0, y0)];
 		Vector3 v2 = deformedVertPosition[I(x0 + 1, y0)];

@@ -192,6 +192,8 @@ public class PatchTerrain : MonoBehaviour {
 	}
 
 	public void UpdateHeightmap() {
+		// Before Create or after Destroy there are no patches to update.
+		if(patches == null) return;
 		for(int i = 0; i < patches.Length; i++) {
 			patches[i].UpdateHeightmap();
 		}

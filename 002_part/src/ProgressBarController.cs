@@ -41,7 +41,7 @@ public class ProgressBarController : MonoBehaviour {
 			_progress = Ease.OutQuad( startProgress, targetProgress, progressAnimator.interpolator );
 			player.Interpolate( _progress );
 			
-			if ( !progressAnimator.isFinished ) {
+			if ( progressAnimator.isFinished ) {
 				_progress = targetProgress;
 				player.Interpolate( _progress );
 				isAnimatingProgress = false;
@@ -63,6 +63,9 @@ public class ProgressBarController : MonoBehaviour {
 		
 		if ( interpolator < _progress ) {
 			_progress = interpolator;
+			targetProgress = interpolator;
+			isAnimatingProgress = false;
+			player.Interpolate( _progress );
 			return;
 		}
 		

@@ -162,7 +162,7 @@ public class SculptureTest : MonoBehaviour {
 	/// </summary>
 	private Vector2 ValuesToTopBottomRadiusSlider(Vector2 values) {
 		float y = InterpolationHelper.Map(-1, 1, 0, 1, values.y-values.x);
-		float x = (values.y + values.x) * InterpolationHelper.Map(0, 1, 1, 0.5f, Mathf.PingPong(y, 0.5f));
+		float x = (values.y + values.x) / Mathf.Lerp(1, 2, Mathf.PingPong(y, 0.5f) * 2);
 		
 		return new Vector2(x, y);
 	}

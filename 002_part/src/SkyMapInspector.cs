@@ -271,7 +271,7 @@ public class SkyMapInspector : MapInspector
             // Pushes the initial slider values into the new painter, which had none before this
             // point.
             OnSizeSliderChanged(0.5f);
-            OnOpacitySliderChanged(0.5f);
+            OnOpacitySliderChanged(opacitySlider.value);
             OnBrightnessSliderChanged(1f);
         }
         else
@@ -382,12 +382,12 @@ public class SkyMapInspector : MapInspector
         }
 
         sizeSlider.value = tool.size;
-        opacitySlider.value = tool.opacity;
+        opacitySlider.value = Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1f, tool.opacity);
 
         this.painter.brushSize = tool.size;
         // Unlike the sliders, which hold 0..1, tool.opacity is already in the BRUSH_OPACITY_MIN..1
-        // range, so it is turned back into a slider position here.
-        painter.factor = Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1f, tool.opacity);        
+        // range, so it is turned back into a slider position above and reaches the painter as it is.
+        painter.factor = tool.opacity;
         painter.tool = tool.type;
         
         // Smudge and contrast tools take no color, so color controls are hidden and painter.color

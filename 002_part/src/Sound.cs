@@ -180,6 +180,7 @@ public class Sound
 		
 		// Not streamed, so the samples are available to GetData below.
 		_clip = download.GetAudioClip(false, false, AudioType.OGGVORBIS);
+		download.Dispose();
 		_clip.name = name;
 		
 		// One decimal, e.g. 12.34 s becomes "12.3".
@@ -187,6 +188,13 @@ public class Sound
 
 		while(_clip.loadState != AudioDataLoadState.Loaded)
 		{
+			// A clip that failed to load has no samples; its animation is one silent value.
+			if(_clip.loadState == AudioDataLoadState.Failed)
+			{
+				animation = new FloatBuffer(new float[1], ANIMATION_SAMPLEERATE);
+				_isLoaded = true;
+				yield break;
+			}
 			yield return 0;
 		}
 		

@@ -97,6 +97,7 @@ public class SoundSpriteManager {
 		Fit2DSpritesToPertective();
 		UpdateSpriteCenterMesh(true);
 	
+		blobEmitter.ClearParticles();
 		CreateParticleBlobs();
 	}
 

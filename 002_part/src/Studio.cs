@@ -456,6 +456,9 @@ public class Studio {
 		
 		menuButtonDimmer.Hide();
 		menuButton.interactive = true;
+		// The world panel that Lock hid comes back, unless fullscreen keeps everything hidden.
+		if (!_fullscreen)
+			worldPanel.Show();
 		
 		_isLocked = false;
 		
@@ -542,7 +545,9 @@ public class Studio {
 			mainMenu.Hide();
 			progressbar.Hide();
 			SwapMapToolIcons();
-			imageEffectsNotSupportedLabel.Hide();
+			// Hidden only where effects are supported, as the constructor does.
+			if (SystemInfo.supportsImageEffects)
+				imageEffectsNotSupportedLabel.Hide();
 			if (!feedbackDialog.isDisplaying) {
 				feedbackDialog.Hide();
 			}

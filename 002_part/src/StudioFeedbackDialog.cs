@@ -23,9 +23,9 @@ public class StudioFeedbackDialog {
 
 	private bool _isDisplaying;
 	/// <summary>
-	/// A Stack, so pending messages come back newest first.
+	/// A Queue, so pending messages come back in the order they came.
 	/// </summary>
-	private Stack<Message> messageQueue;
+	private Queue<Message> messageQueue;
 
 	private int width = 320;
 	private int height = 160;
@@ -53,7 +53,7 @@ public class StudioFeedbackDialog {
 		bodyLabel.wrap = true;
 		bodyLabel.targetWidth = width - (padding*2);
 
-		messageQueue = new Stack<Message>();
+		messageQueue = new Queue<Message>();
 
 		okButton.BindUpEvent(OnOKButtonReleased);
 
@@ -69,7 +69,7 @@ public class StudioFeedbackDialog {
 		unlockGranted = unlockOnPressed;
 
 		if(_isDisplaying) {
-			messageQueue.Push(new Message(titleText,bodyText));
+			messageQueue.Enqueue(new Message(titleText,bodyText));
 		}else{
 
 			_isDisplaying = true;
@@ -96,10 +96,10 @@ public class StudioFeedbackDialog {
 		// Cleared before re-displaying, so the popped message shows instead of being queued again.
 		_isDisplaying = false;
 		if(messageQueue.Count > 0) {
-			Message newMessage = messageQueue.Pop();
+			Message newMessage = messageQueue.Dequeue();
 			Display(newMessage.titleText,newMessage.bodyText);
 		}else{ // Unlock studio ( only if the dialog went all the way through
-			if(unlockGranted) {
+			if(unlockGranted && StudioManager.studio != null) {
 				StudioManager.studio.Unlock();
 			}
 		}

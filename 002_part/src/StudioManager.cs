@@ -505,14 +505,17 @@ public class StudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The first quit is cancelled so saving and the closing screenshot can finish.
-    /// CloseActiveSoundfieldProcess then quits for real, and the second call skips this block.
+    /// The first quit is cancelled while a soundfield is open, so saving and the closing screenshot
+    /// can finish. CloseActiveSoundfieldProcess then quits for real, and the second call skips this block.
     /// </summary>
     public void OnApplicationQuit()
     {
         if(!quitRequested)
         {
-            Application.CancelQuit();
+            if(Global.activeSoundfield != null)
+            {
+                Application.CancelQuit();
+            }
             quitRequested = true;
 
             try
@@ -524,8 +527,7 @@ public class StudioManager : MonoBehaviour
                 Debug.LogError("SAVE FAILED!" + System.Environment.NewLine + e);
             }
 
-            // With no active soundfield this starts nothing, so Application.Quit is not called
-            // again from here.
+            // With no active soundfield this starts nothing; that quit was not cancelled.
             CloseActiveSoundfield();
         }
     }

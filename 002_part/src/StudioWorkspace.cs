@@ -426,7 +426,8 @@ public class StudioWorkspace
 			// The search covers the whole soundfield folder, subfolders included. So a file is
 			// counted as present anywhere beneath it, not only in the sound folder.
 			string[] paths = Helpers.Directory.GetFiles(soundfield.directoryPath, Sound.FORMATS, searchSubdirectories);
-			string[] asciiSafePaths = EnsureASCIISafeFileNames(paths);
+			// A copy, since the renamed paths are written back into the array given.
+			string[] asciiSafePaths = EnsureASCIISafeFileNames((string[])paths.Clone());
 
 			// Rename sounds if any file names were not ascii-safe
 			for(int i=0; i<asciiSafePaths.Length; i++)
@@ -682,11 +683,11 @@ public class StudioWorkspace
 		
 		if(newTitle != soundfield.title)
 		{
-			string from = directoryPath + "/" + Global.activeSoundfield.directoryName;
+			string from = directoryPath + "/" + soundfield.directoryName;
 			string to = directoryPath + "/" + newTitle;
 			Directory.Move(from, to);
 			
-			Global.activeSoundfield.title = newTitle;
+			soundfield.title = newTitle;
 		}
 	}
 
@@ -709,6 +710,8 @@ public class StudioWorkspace
 		{
 			if(e is System.UnauthorizedAccessException)
 				StudioManager.studio.DisplayPopupNotification(Translator.Get("Export failed"), Translator.Get("Ensure that you have read and write access to all SoundField files."));
+			else
+				StudioManager.studio.DisplayPopupNotification(Translator.Get("Export failed"), e.Message);
 		}
 	}
 
@@ -730,17 +733,17 @@ public class StudioWorkspace
 		{
 			if(e is System.UnauthorizedAccessException)
 				StudioManager.studio.DisplayPopupNotification(Translator.Get("Backup failed"), Translator.Get("Ensure that you have read and write access to all SoundField files."));
+			else
+				StudioManager.studio.DisplayPopupNotification(Translator.Get("Backup failed"), e.Message);
 		}
 	}
 
 	/// <summary>
-	/// Gives yyMMdd_HHmmss from separate Now reads. A read that crosses a second boundary can mix
-	/// two moments.
+	/// Gives yyMMdd_HHmmss from one Now read.
 	/// </summary>
 	public static string DateTimeCode()
 	{
-		return DateTime.Now.ToString("yy") + DateTime.Now.ToString("MM") + DateTime.Now.ToString("dd") + "_"
-			+ DateTime.Now.ToString("HH") + DateTime.Now.ToString("mm") + DateTime.Now.ToString("ss"); 
+		return DateTime.Now.ToString("yyMMdd_HHmmss");
 	}
 
 	/// <summary>

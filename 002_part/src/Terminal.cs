@@ -9,7 +9,7 @@ using System.Threading;
 public class Terminal {
 
     public string output {
-        get { return _output != null ? _output.ToString() : string.Empty; }
+        get { lock(outputLock) { return _output != null ? _output.ToString() : string.Empty; } }
     }
 
     public string error {
@@ -30,6 +30,8 @@ public class Terminal {
 
     // process dependent output data
     private StringBuilder _output;
+    // The output handler appends on a thread-pool thread while callers read.
+    private readonly object outputLock = new object();
     /// <summary>
     /// Written by the worker thread and read from other threads without a lock.
     /// </summary>
@@ -71,7 +73,9 @@ public class Terminal {
             process.Start();
         } catch (Exception e) {
             Console.WriteLine("Terminal: PROCESS FAIL! \n" + e);
-            // Console output may not reach the Unity log.
+            // Console output may not reach the Unity log; the error tells the caller.
+            _error = e.Message;
+            process.Dispose();
             return;
         }
         
@@ -79,16 +83,18 @@ public class Terminal {
         // Blocks until the process closes stderr.
         _error = process.StandardError.ReadToEnd();
         process.WaitForExit();
+        process.Dispose();
     }   
 
     private void SortOutputHandler(object sendingProcess, DataReceivedEventArgs outLine) {
-        // The handler runs on a thread-pool thread, so this lazy creation can race with the
-        // reader.
-        if(_output == null) _output = new StringBuilder(string.Empty);
-        // Empty lines and the final null that marks end of stream are skipped.
-        if(!String.IsNullOrEmpty(outLine.Data)) {
-            if(_output.Length != 0) _output.Append(Environment.NewLine);
-            _output.Append(outLine.Data);
+        // The handler runs on a thread-pool thread, so it holds the lock that the reader takes.
+        lock(outputLock) {
+            if(_output == null) _output = new StringBuilder(string.Empty);
+            // Empty lines and the final null that marks end of stream are skipped.
+            if(!String.IsNullOrEmpty(outLine.Data)) {
+                if(_output.Length != 0) _output.Append(Environment.NewLine);
+                _output.Append(outLine.Data);
+            }
         }
     }
 

@@ -67,6 +67,9 @@ public class Translator
 			{
 				Language language = (Language)System.Enum.Parse(typeof(Language), parts[2]);
 				
+				// English has no table, so an English line is passed over.
+				if(language == Language.English)
+					continue;
 				
 				if( lookup[language].ContainsKey(parts[0]) )
 				{

@@ -74,9 +74,8 @@ public class WaveRenderer
 		GL.PopMatrix();
 		
 		RenderTexture.active = null;
+		// Released back to the temporary pool, which keeps it for the next request.
 		RenderTexture.ReleaseTemporary(tmp);
-		// Destroyed after being released back to the temporary pool.
-		Object.Destroy(tmp);
 		
 		return waveTextures;
 	}

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace UnityEngine {
 
 // Downloads in the background: file:// (or a plain path) from disk, http(s):// through HttpClient and the system's proxy.
-public sealed partial class WWW {
+public sealed partial class WWW : IDisposable {
 	private static readonly HttpClient Client = new HttpClient(new HttpClientHandler { UseProxy = true });
 
 	private readonly string _url;
@@ -55,6 +55,14 @@ public sealed partial class WWW {
 			}
 			return _texture;
 		}
+	}
+
+	// Lets go of the downloaded data; what was read from it stays with its reader.
+	public void Dispose() {
+		Wait();
+		_bytes = new byte[0];
+		_text = null;
+		_texture = null;
 	}
 
 	private void Wait() {

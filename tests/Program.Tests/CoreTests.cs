@@ -56,13 +56,13 @@ public class CoreTests {
 	}
 
 	[Fact]
-	public void TerminalSurvivesAProcessThatCannotStart() {
+	public void TerminalSurvivesAProcessThatCannotStartAndTellsWhy() {
 		Terminal terminal = new Terminal();
 		terminal.Run("/tmp", "/no/such/program", "");
 		while (terminal.isRunningProcess) Thread.Sleep(10);
 
 		Assert.Equal("", terminal.output);
-		Assert.Null(terminal.error);
+		Assert.Contains("/no/such/program", terminal.error);
 	}
 
 	[Fact]
