@@ -160,8 +160,8 @@ public class BoxCameraController : MonoBehaviour {
 		else
 			Debug.LogWarning("ray did not hit the floor");
 
-		// A miss returns the origin, so the next delta may jump; callers get no other signal.
-		return Vector3.zero;
+		// A miss keeps the last hit, so the drag does not move on it.
+		return newFloorRayHitPosition;
 	}
 
 	public void StartGlide() {

@@ -209,7 +209,7 @@ public class ExplorerGUI : MonoBehaviour {
 		Nano.Image( 
 			windowedButton, 
 			new PixelRect( 
-				(styles.buttonBigStyle.width * 0.5f) - (styles.buttonBigIconFullscreenStyle.width * 0.5f), 
+				(styles.buttonBigStyle.width * 0.5f) - (styles.buttonBigIconWindowedStyle.width * 0.5f), 
 				(exitFieldButton.height * 0.5f) - (styles.buttonBigIconWindowedStyle.height * 0.5f),
 				styles.buttonBigIconWindowedStyle.width,
 				styles.buttonBigIconWindowedStyle.height

@@ -250,7 +250,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 				// Puts the class name on the same line if the name already wrapped, otherwise on a
 				// new line.
 				groupTitles[g] += (groupTitles[g].Contains("\n")) ? " " + remoteGroup.className : "\n" + remoteGroup.className;
-				if (remoteGroup.className.Length >= 0)
+				if (remoteGroup.className.Length > 0)
 					groupTitles[g] += " ";
 				// deadline.Month is 1-based, hence the -1 into the 12-entry lookup.
 				groupTitles[g] += "("+MONTH_LOOKUP[remoteGroup.deadline.Month-1]+" "+remoteGroup.deadline.Year+")";
@@ -479,7 +479,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 		iTween.Stop(part.gameObject);
 		iTween.MoveTo(part.gameObject, iTween.Hash("y", part.orderedPosition.y, "easeType", "easeOutQuad", "time", time));
 		
-		// Snaps the spun box to the nearest quarter turn when the mouse leaves; angles of 305° and
+		// Snaps the spun box to the nearest quarter turn when the mouse leaves; angles of 315° and
 		// above, and 45° and below, fall back to 0.
 		float angle = 0;
 		float yAngle = part.transform.rotation.eulerAngles.y;
@@ -487,7 +487,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 			angle = 90;
 		else if (yAngle >= 135 && yAngle < 225)
 			angle = 180;
-		else if (yAngle >= 225 && yAngle < 305)
+		else if (yAngle >= 225 && yAngle < 315)
 			angle = 270;
 		
 		iTween.RotateTo(part.gameObject,	iTween.Hash(	"y",					angle,

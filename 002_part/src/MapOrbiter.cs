@@ -79,6 +79,7 @@ public class MapOrbiter {
     public void EnsureAngle() {
         if (rotX < 20) {
             rotX = 20;
+            UpdateCameraTransform();
         }
     }
 

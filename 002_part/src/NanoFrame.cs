@@ -77,7 +77,7 @@ public struct NanoFrame
 	/// Indexed by the count of non-zero borders, 0 to 4. Two opposite borders give a 1x3 grid with
 	/// 8 vertices and 3 quads. Two adjacent borders need the extra vertex and quad added below.
 	/// </summary>
-	private readonly static int[] borderCountQuadCountLookup = new int[] { 1, 2, 4, 6, 9 };
+	private readonly static int[] borderCountQuadCountLookup = new int[] { 1, 2, 3, 6, 9 };
 	
 	
 	#region public methods

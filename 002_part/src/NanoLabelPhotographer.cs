@@ -166,8 +166,8 @@ public class NanoLabelPhotographer
 		{
 			content.text = temp.Length == 0 ? str : temp + " " + str;
 			// Width is measured with the current _style font, so ShootLabel must set the font
-			// before calling this.
-			if( _style.CalcSize( content ).x >= targetWidth )
+			// before calling this. A first word wider than the target starts the text as it is.
+			if( temp.Length != 0 && _style.CalcSize( content ).x >= targetWidth )
 			{
 				result = result + temp + "\n";
 				temp = str;

@@ -298,9 +298,8 @@ public class NanoMono : MonoBehaviour
 				}
 			}
 			
-			// Bins always come from the root bin here, not from the bin passed in, so window
-			// renders repeat the root bin outlines.
-			foreach( NanoBin bin in Nano.rootRenderBin.bins )
+			// Bins come from the render bin passed in, so a window shows its own bins.
+			foreach( NanoBin bin in renderBin.bins )
 			{
 				if( !bin.isHidden )
 				{

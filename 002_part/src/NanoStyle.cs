@@ -307,5 +307,7 @@ public class NanoStyle
 		if (Nano.atlasStyles.Exists (s => s == this)) {
 			Nano.atlasStyles.Remove (this);
 		}
+		// A non-atlas style leaves the list that the constructor put it in.
+		Nano.styles.Remove (this);
 	}
 }

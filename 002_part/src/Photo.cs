@@ -59,15 +59,18 @@ public class Photo
 			yield return 0;
 		}
 
-		if(download.texture.width > MAX_WIDTH)
+		// Each read of download.texture makes a new texture, so it is read once.
+		Texture2D downloaded = download.texture;
+		if(downloaded.width > MAX_WIDTH)
 		{
 			int targetWidth = MAX_WIDTH;
 			// Height keeps the aspect ratio. A 1550x1000 photo becomes 775x500.
-			int targetHeight = (int)((float)download.texture.height / (float)download.texture.width * targetWidth);
-			texture = Helpers.Texture.Scaled(download.texture, targetWidth, targetHeight);
+			int targetHeight = (int)((float)downloaded.height / (float)downloaded.width * targetWidth);
+			texture = Helpers.Texture.Scaled(downloaded, targetWidth, targetHeight);
+			GameObject.Destroy(downloaded);
 		} else 
 		{
-			texture = download.texture;
+			texture = downloaded;
 		}
 		
 		texture.name = name;

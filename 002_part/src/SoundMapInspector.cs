@@ -339,6 +339,8 @@ public class SoundMapInspector : MapInspector
 
         NanoStyle         wavePngStyle = this.playerWaveformStyleLookup[player]; Nano.Forget(wavePngStyle);
             this.playerWaveformStyleLookup.Remove(player);
+        // Forget leaves the idle texture, the sound's waveform, which goes with its player.
+        wavePngStyle.idle.DeleteTexture();
 
         NanoImage         wavePng = this.playerWaveformLookup[player];           Nano.Forget(wavePng);
             this.playerWaveformLookup.Remove(player);

@@ -34,9 +34,9 @@ public class StudioNotificationPopup
     private bool _isDisplaying;
 
     /// <summary>
-    /// A Stack, so held messages come out newest first, not in arrival order.
+    /// A Queue, so held messages come out in arrival order.
     /// </summary>
-    private Stack<Message> messageQueue;
+    private Queue<Message> messageQueue;
 
     public StudioNotificationPopup()
     {
@@ -51,7 +51,7 @@ public class StudioNotificationPopup
         bodyLabel.wrap = true;
         bodyLabel.targetWidth = width - padding * 2;
 
-        messageQueue = new Stack<Message>();
+        messageQueue = new Queue<Message>();
 
         backgroundBox.Hide();
     }
@@ -64,7 +64,7 @@ public class StudioNotificationPopup
         // tint.
         if (_isDisplaying || StudioManager.studio.isLocked)
         {
-            messageQueue.Push(new Message(titleText, bodyText));
+            messageQueue.Enqueue(new Message(titleText, bodyText));
             return;
         }
 
@@ -83,8 +83,7 @@ public class StudioNotificationPopup
 
         backgroundBox.Show();
 
-        // The fade in is timed with FADE_OUT_DURATION, so FADE_IN_DURATION has no effect here.
-        Timer fadeTimer = new Timer(FADE_OUT_DURATION);
+        Timer fadeTimer = new Timer(FADE_IN_DURATION);
         fadeTimer.Start();
 
         while (!fadeTimer.isFinished)
@@ -125,7 +124,7 @@ public class StudioNotificationPopup
         // locked again.
         if (messageQueue.Count > 0)
         {
-            Message message = messageQueue.Pop();
+            Message message = messageQueue.Dequeue();
             Display(message.titleText, message.bodyText);
         }
     }
@@ -137,7 +136,7 @@ public class StudioNotificationPopup
     {
         if(messageQueue.Count > 0)
         {
-            Message message = messageQueue.Pop();
+            Message message = messageQueue.Dequeue();
             Display(message.titleText, message.bodyText);
         }
     }

@@ -17,7 +17,7 @@ public class UdpSender  {
 
 	
 
-	void Send(string message) {
+	public void Send(string message) {
 		
 		// Two spaces are always appended after the text.
 		byte[] sendBytes = byteEncoder.GetBytes(message + "  ");
@@ -31,5 +31,9 @@ public class UdpSender  {
 		
 	}
 	
+	// Closes the socket once the sender is no longer needed.
+	public void Close() {
+		maxClient.Close();
+	}
 
 }

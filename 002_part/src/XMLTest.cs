@@ -21,6 +21,7 @@ public class XMLTest : MonoBehaviour
 		
 		StreamReader reader = new StreamReader(filePath);
 		string xml = reader.ReadToEnd();
+		reader.Close();
 		
 		// Round trip: the value read back should equal the 12.5 set above.
 		TestClass ddd = (TestClass)serialiser.Deserialize(xml);
