@@ -218,12 +218,12 @@ public class ExplorerManager : MonoBehaviour {
 			yield return 0;
 		}
 		
-		// A failed request ends the load, and the menu stays as it is.
+		// A failed request ends the load, and the menu comes back without its progress bar.
 		if ( !string.IsNullOrEmpty( download.error ) ) {
 			Debug.Log("ExplorerManager: could not load "+remoteSoundfield.title+": "+download.error);
 			download.Dispose();
 			isLoading = false;
-			gui.HideProgressBar();
+			gui.ShowMenu();
 			yield break;
 		}
 		

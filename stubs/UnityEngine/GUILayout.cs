@@ -34,6 +34,8 @@ public partial class GUILayout {
 
 	// Engine.Frame calls this before each OnGUI: that script's layout starts on the whole screen.
 	internal static void BeginOnGUI(object owner) {
+		// The script before, whose OnGUI left a layout group open, is told so, as the engine does.
+		if (_stack.Count > 1) Debug.LogError("GUI Error: " + _owner + " began more layout groups than it ended");
 		_owner = owner;
 		_count = 0;
 		_stack.Clear();

@@ -98,6 +98,13 @@ public class CoreTests {
 		Assert.Equal(1f, back.x, 4);
 		Assert.Equal(0f, back.y, 4);
 
+		// A skew moves x by the angle term times y, or y by it times x.
+		DMatrix skewX = DMatrix.identity, skewY = DMatrix.identity;
+		skewX.SkewX(0.5f);
+		skewY.SkewY(0.5f);
+		Assert.Equal((1f, 2f), (skewX.MultiplyPoint(new Vect2(0, 2)).x, skewX.MultiplyPoint(new Vect2(0, 2)).y));
+		Assert.Equal((2f, 1f), (skewY.MultiplyPoint(new Vect2(2, 0)).x, skewY.MultiplyPoint(new Vect2(2, 0)).y));
+
 		DMatrix flat = new DMatrix(1, 2, 0, 2, 4, 0);
 		Assert.False(flat.Invert());
 		Assert.Equal(2f, flat.m01);

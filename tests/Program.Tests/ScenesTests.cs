@@ -129,6 +129,8 @@ public class ScenesTests : IDisposable {
 		Frames(2);
 		Mesh mesh = scene.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(0.5f, Radius(mesh.vertices[0]), 4);
+		// Equal radii of 0.5 seed the slider at its middle, which gives them back.
+		Assert.Equal(new Vector2(0.5f, 0.5f), (Vector2)Field(scene, "topBottomRadius"));
 
 		// The top/bottom size slider spans 840..890 x 340..520: x 0.1 and y 0.95 leave the top small and the bottom at 0.1 * 0.95 * 1.1.
 		Press(845, 511);
@@ -312,6 +314,8 @@ public class ScenesTests : IDisposable {
 		string output = Run("GUIPerformanceTest", "frames 2\nkey Space\nframes 2\nkey Space\nframes 2");
 		Assert.Contains("GUI\nNANOUI\n", output);
 		Assert.Contains("GUILAYOUT\n", output);
+		// Its last column of buttons is only part full, and ends all the same.
+		Assert.DoesNotContain("GUI Error", output);
 	}
 
 	[Fact]
@@ -345,10 +349,95 @@ public class ScenesTests : IDisposable {
 	}
 
 	[Fact]
+	public void NanoForgetsABinWithChildBinsAndTakesAWheelWithoutLocatorAndAWindowWithoutScrollbar() {
+		NanoGUITest scene = Scene<NanoGUITest>();
+		Frames(2);
+		NanoBin parent = Nano.Bin(new PixelRect(0, 0, 10, 10));
+		Nano.Bin(parent);
+		Nano.Forget(parent);
+		Assert.Empty(parent.children);
+
+		NanoColorWheelStyle wheelStyle = Nano.ColorWheelStyle();
+		wheelStyle.mainTexture = scene.colorWheel;
+		NanoColorWheel wheel = Nano.ColorWheel(new PixelRect(0, 0, 64, 64), wheelStyle);
+		wheel.color = Color.red;
+		Assert.Equal(1f, wheel.color.r, 2);
+
+		NanoWindowStyle windowStyle = Nano.WindowStyle();
+		windowStyle.idle.texture = scene.panelBackground;
+		Nano.Window(new PixelRect(0, 0, 50, 50), windowStyle).ScrollToPosition(10);
+	}
+
+	[Fact]
+	public void ProgressBarEasesToEachNewTarget() {
+		GameObject bar = new GameObject("progress bar");
+		bar.AddComponent<MeshRenderer>();
+		ProgressBarController progress = bar.AddComponent<ProgressBarController>();
+		Frames(1);
+		progress.UpdateProgress(1, "test");
+		Frames(2);
+		Assert.InRange(progress.progress, 0.01f, 0.99f);
+		Frames(60);
+		Assert.Equal(1f, progress.progress);
+		UnityEngine.Object.Destroy(bar);
+	}
+
+	// A part of one triangle whose vertex count is set; its tangents have left handedness.
+	public class TrianglePart : MeshPart {
+		public void Set(int vertexCount) {
+			_vertices = new Vector3[vertexCount];
+			_normals = new Vector3[vertexCount];
+			_uvs = new Vector2[vertexCount];
+			_colors = new Color[vertexCount];
+			_tangents = Enumerable.Repeat(new Vector4(1, 0, 0, -1), vertexCount).ToArray();
+			_triangles = new[] { 0, 1, 2 };
+			_dirtyVertices = _dirtyNormals = _dirtyUVs = _dirtyTangents = _dirtyColors = true;
+		}
+	}
+
+	[Fact]
+	public void MeshCompoundKeepsTrianglesAndTangentHandednessAndAFullRingProjectsItsInnerRadius() {
+		MeshCompound compound = MeshCompound.Create("compound", null);
+		TrianglePart part = compound.CreatePart<TrianglePart>();
+		part.Set(3);
+		Frames(1);
+		part.Set(4);	// one more vertex, the same triangle
+		Frames(1);
+		Mesh mesh = compound.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
+		Assert.All(mesh.tangents, t => Assert.Equal(-1f, t.w));
+
+		// Width 0.5 at radius 0.5: the inner radius is a third of the outer, so the first inner UV lies a sixth right of the centre.
+		ArcPart ring = compound.CreatePart<ArcPart>().Width(0.5f).UVMap(ArcPart.UVMapping.ProjectedFit);
+		ring.Recalculate();
+		Assert.Equal(0.5f + 1f / 6, ring.uvs[0].x, 4);
+		UnityEngine.Object.Destroy(compound.gameObject);
+	}
+
+	[Fact]
+	public void PatchTerrainTakesAHeightmapBeforeItsPatchesAndGroundsTheirFarEdge() {
+		Texture2D heightmap = new Texture2D(8, 8);
+		heightmap.SetPixels(Enumerable.Repeat(Color.white, 64).ToArray());
+		PatchTerrain terrain = new GameObject("terrain").AddComponent<PatchTerrain>();
+		terrain.heightmap = heightmap;
+		terrain.Create(100, 2);
+		// The first patch spans -50..0 on x and z; its far corner is the middle of the terrain.
+		Patch patch = terrain.GetComponentInChildren<Patch>();
+		Vector3 corner = patch.Ground(Vector3.zero);
+		Assert.Equal((0f, 0f), (corner.x, corner.z));
+		Assert.True(corner.y > 0);
+		UnityEngine.Object.Destroy(terrain.gameObject);
+	}
+
+	[Fact]
 	public void NanoGUITestLogsButtonEvents() {
-		string output = Run("NanoGUITest", "frames 2\nclick 52 132\nframes 2\nmouse 52 172\ndown\nframes 3\nup\nframes 2");
+		// The toggle is switched on, pressed and released outside, which leaves it on, so the next click switches it off.
+		string output = Run("NanoGUITest", "frames 2\nclick 52 132\nframes 2\nmouse 52 172\ndown\nframes 3\nup\nframes 2"
+			+ "\nclick 52 212\nframes 3\nmouse 52 212\nframes 2\ndown\nframes 3\nmouse 300 400\nframes 3\nup\nframes 3\nclick 52 212\nframes 3");
 		Assert.Contains("button activation: ", output);
 		Assert.Contains("hold button activation: ", output);
 		Assert.Contains("hold button deactivation: ", output);
+		Assert.Single(output.Split('\n'), l => l.StartsWith("toggle button activation: "));
+		Assert.Contains("toggle button deactivation: ", output);
 	}
 }

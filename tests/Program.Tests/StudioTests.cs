@@ -340,5 +340,16 @@ public class StudioTests : IDisposable {
 			case Painter.Tool.SHARPEN: Assert.True(dark < 0.3f && light > 0.7f, tool + " " + dark); break;
 			}
 		}
+
+		// On a canvas taller than wide, or wider than tall with the spray, the largest brush shows in its preview.
+		foreach (var (width, height, tool) in new[] { (32, 64, Painter.Tool.PAINT), (64, 32, Painter.Tool.SPRAY) }) {
+			Texture2D brush = new Texture2D(8, 8);
+			brush.SetPixels(Enumerable.Repeat(Color.white, 64).ToArray());
+			Painter painter = new Painter(new Texture2D(width, height), brush);
+			painter.color = Color.white;
+			painter.tool = tool;
+			painter.brushSize = 1;
+			Assert.Contains(painter.brushPreview.GetPixels(), c => c.a > 0);
+		}
 	}
 }
