@@ -118,6 +118,15 @@ public class ExplorerTests : IClassFixture<ExplorerServer> {
 	static void WalkJob() {
 		FieldBoxMenu menu = StartMenu();
 		FieldBoxPart box = OpenPileAndBox(menu);
+		// A soundfield the server does not have brings the menu back, and the box can be clicked again.
+		string url = box.remoteSoundfield.url;
+		box.remoteSoundfield.url = url + "-missing";
+		Click(box.transform);
+		FramesUntil(() => !ExplorerManager.m.isLoading);
+		Frames(120);
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.Null(Global.activeSoundfield);
+		box.remoteSoundfield.url = url;
 		Click(box.transform);
 		FramesUntil(() => Global.activeSoundfield != null && Global.walkCamera.enabled);
 

@@ -106,8 +106,10 @@ public class StudioTests : IDisposable {
 	}
 
 	[Fact]
-	public void AnEmptyDataFolderGetsAnUntitledSoundfieldAndTheMainMenu() {
-		Run("frames 10");
+	public void AnEmptyDataFolderGetsAnUntitledSoundfieldAndTheMainMenuAndQuitsAtOnceWithNoneOpen() {
+		// With no soundfield open the quit goes through, so the main menu's English button is not reached.
+		Run("frames 10\nquit\nframes 5\n" + Click(1046, 197));
+		Assert.DoesNotContain("English", File.ReadAllText(PathOf("PlayerPrefs.json")));
 
 		Assert.Equal("Unavngivet", (string)Xml().Element("_title"));
 		foreach (string map in new[] { "heightmap", "groundColormap", "skyColormap" }) {
@@ -126,13 +128,15 @@ public class StudioTests : IDisposable {
 	}
 
 	[Fact]
-	public void DroppedSoundsAndPhotosAreConvertedAndLoadedAndRemovedOnesForgotten() {
+	public void DroppedSoundsAndPhotosAreConvertedAndLoadedBesideABrokenOneAndRemovedOnesForgotten() {
 		OpenedWorkspace();
 		Wav(PathOf(Soundfield + "/birds.wav"), 440);
 		Wav(PathOf(Soundfield + "/wind.wav"), 220);
 		Jpg(PathOf(Soundfield + "/view.jpg"), 1000, 500);
+		// A file that is no sound can't be converted; it loads silent and holds up nothing.
+		File.WriteAllText(PathOf(Soundfield + "/broken.wav"), "no sound");
 
-		Assert.Contains("Conductor: 2 players for Unavngivet", Run("frames 120"));
+		Assert.Contains("Conductor: 3 players for Unavngivet", Run("frames 120"));
 		Assert.True(File.Exists(PathOf(Data + "/sounds/birds.ogg")));
 		Assert.True(File.Exists(PathOf(Data + "/sounds/wind.ogg")));
 		StbImageSharp.ImageResult photo = Png(PathOf(Data + "/photos/view.png"));
@@ -140,6 +144,7 @@ public class StudioTests : IDisposable {
 		Assert.Single(Xml().Element("photos").Elements("item"));
 
 		File.Delete(PathOf(Soundfield + "/birds.wav"));
+		File.Delete(PathOf(Soundfield + "/broken.wav"));
 		string output = Run("frames 60");
 		Assert.Contains("Conductor: 1 players for Unavngivet", output);
 		Assert.DoesNotContain("starting oggenc", output);
@@ -279,7 +284,11 @@ public class StudioTests : IDisposable {
 
 	[Fact]
 	public void TheWorkspaceFollowsAddedRenamedAndRemovedFoldersAndFiles() {
-		OpenedWorkspace("wind.wav");
+		OpenedWorkspace("wind.wav", "rain.wav");
+		// A sound known by a name with a Danish letter is renamed to its ASCII name and keeps its place.
+		XElement rainPosition = Sound(Xml(), "rain.wav").Element("_position");
+		File.WriteAllText(PathOf(Data + "/soundfield.xml"), File.ReadAllText(PathOf(Data + "/soundfield.xml")).Replace("rain.wav", "Bølge.wav"));
+		File.Move(PathOf(Soundfield + "/rain.wav"), PathOf(Soundfield + "/Bølge.wav"));
 		Directory.CreateDirectory(PathOf("Lydfelter/Sande.2"));
 		Directory.Move(PathOf(Soundfield), PathOf("Lydfelter/Hav"));
 		File.Move(PathOf("Lydfelter/Hav/wind.wav"), PathOf("Lydfelter/Hav/Blæst.wav"));
@@ -294,6 +303,9 @@ public class StudioTests : IDisposable {
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/Blaest.wav")));
 		Assert.True(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/Blaest.ogg")));
 		Assert.False(File.Exists(PathOf("Lydfelter/Hav/_data/sounds/wind.ogg")));
+		Assert.DoesNotContain("Bølge.wav is missing", output);
+		Assert.True(File.Exists(PathOf("Lydfelter/Hav/Boelge.wav")));
+		Assert.Equal(rainPosition.ToString(), Sound(XElement.Load(PathOf("Lydfelter/Hav/_data/soundfield.xml")), "Boelge.wav").Element("_position").ToString());
 
 		// Removed folders are forgotten; an empty workspace gets a new untitled soundfield.
 		Directory.Delete(PathOf("Lydfelter/Sande.2"), true);
