@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Collections;
 using System.Threading;
 using Xunit;
@@ -63,6 +65,21 @@ public class CoreTests {
 
 		Assert.Equal("", terminal.output);
 		Assert.Contains("/no/such/program", terminal.error);
+	}
+
+	[Fact]
+	public void TranslatorPassesOverALineTaggedEnglish() {
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "translations.txt"), shipped = File.ReadAllText(file);
+		string dir = Path.Combine(Path.GetTempPath(), "translator-tests-" + Guid.NewGuid().ToString("N"));
+		UnityEngine.Application.dataPath = Path.Combine(dir, "Program.app", "Contents");
+		Directory.CreateDirectory(UnityEngine.Application.dataPath);
+		try {
+			File.AppendAllText(file, "\nHej\tHello\tEnglish\n");
+			new Translator();
+		} finally {
+			File.WriteAllText(file, shipped);
+			Directory.Delete(dir, true);
+		}
 	}
 
 	[Fact]

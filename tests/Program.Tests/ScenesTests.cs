@@ -349,9 +349,14 @@ public class ScenesTests : IDisposable {
 	}
 
 	[Fact]
-	public void NanoForgetsABinWithChildBinsAndTakesAWheelWithoutLocatorAndAWindowWithoutScrollbar() {
+	public void NanoPlacesAWindowsCameraAndForgetsABinWithChildBinsAndTakesAWheelWithoutLocatorAndAWindowWithoutScrollbar() {
 		NanoGUITest scene = Scene<NanoGUITest>();
 		Frames(2);
+		// The scrolling window's camera covers the window, its rect counted from the bottom of the screen as a camera's is.
+		NanoWindow scrolling = (NanoWindow)Field(scene, "window");
+		Camera camera = ((NanoMonoWindow)Field(scrolling, "mono")).GetComponent<Camera>();
+		Assert.Equal(Screen.height - scrolling.absoluteY - scrolling.height, camera.pixelRect.y);
+
 		NanoBin parent = Nano.Bin(new PixelRect(0, 0, 10, 10));
 		Nano.Bin(parent);
 		Nano.Forget(parent);
