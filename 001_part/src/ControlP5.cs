@@ -28,7 +28,7 @@ public class ControlP5 : MonoBehaviour
 	/// These fields are static, so every instance of this component shares one set of control
 	/// states.
 	/// </summary>
-	public static Vector2 scrollVeiwPosition = Vector2.zero; 
+	public static Vector2 scrollViewPosition = Vector2.zero; 
 	
 	public static string insideTheScrollView = "This is inside the ScrollView..."; 
 
@@ -50,7 +50,7 @@ public class ControlP5 : MonoBehaviour
 		// Scroll Views
 		GUI.Label(new Rect(10, 154, 200, 15), "Scroll View"); // Label
 
-		scrollVeiwPosition = GUI.BeginScrollView(new Rect(10, 172, 260, 64), scrollVeiwPosition, 
+		scrollViewPosition = GUI.BeginScrollView(new Rect(10, 172, 260, 64), scrollViewPosition, 
 	                      	new Rect(0,0,400,400)); // Create scroll view
 
 			// The text area is 400 by 400, larger than the 260 by 64 view, so it scrolls both
@@ -64,7 +64,7 @@ public class ControlP5 : MonoBehaviour
 		stringToEditOnTextField = GUI.TextField(new Rect(10, 276, 126, 20), stringToEditOnTextField, 150); 
 
 		GUI.Label(new Rect(140,258,200,15), "Password Field");
-		passwordToEdit = GUI.PasswordField(new Rect(140,276, 130, 20), passwordToEdit, "*"[0], 25);
+		passwordToEdit = GUI.PasswordField(new Rect(140,276, 130, 20), passwordToEdit, '*', 25);
 
 		// Toggles
 		GUI.Label(new Rect(10, 318, 200, 15), "Toggles"); 
