@@ -773,7 +773,7 @@ public class Nano
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
 			
-		NanoButton nbutton = new NanoButton( parent, relativeRect, (NanoStyle)style );
+		NanoButton nbutton = new NanoButton( parent, relativeRect, style );
 		return nbutton;
 	}
 	
@@ -860,7 +860,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoButton nbutton = new NanoButton( parent, relativeRect, (NanoStyle)style, text, staticLabel, font );
+		NanoButton nbutton = new NanoButton( parent, relativeRect, style, text, staticLabel, font );
 		return nbutton;
 	}
 	
@@ -883,7 +883,7 @@ public class Nano
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
 			
-		NanoHoldButton nbutton = new NanoHoldButton( parent, relativeRect, (NanoStyle)style );
+		NanoHoldButton nbutton = new NanoHoldButton( parent, relativeRect, style );
 		return nbutton;
 	}
 	
@@ -913,7 +913,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoHoldButton nbutton = new NanoHoldButton( parent, relativeRect, (NanoStyle)style, text, staticLabel, Nano.n._defaultFont );
+		NanoHoldButton nbutton = new NanoHoldButton( parent, relativeRect, style, text, staticLabel, Nano.n._defaultFont );
 		return nbutton;
 	}
 	
@@ -945,7 +945,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoToggleButton nbutton = new NanoToggleButton( parent, relativeRect, (NanoStyle)style );
+		NanoToggleButton nbutton = new NanoToggleButton( parent, relativeRect, style );
 		return nbutton;
 	}
 	
@@ -975,7 +975,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoToggleButton nbutton = new NanoToggleButton( parent, relativeRect, (NanoStyle)style, text, staticLabel, Nano.n._defaultFont );
+		NanoToggleButton nbutton = new NanoToggleButton( parent, relativeRect, style, text, staticLabel, Nano.n._defaultFont );
 		return nbutton;
 	}
 	
@@ -1005,7 +1005,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoRadioButton nbutton = new NanoRadioButton( parent, relativeRect, (NanoStyle)style );
+		NanoRadioButton nbutton = new NanoRadioButton( parent, relativeRect, style );
 		return nbutton;
 	}
 	
@@ -1035,7 +1035,7 @@ public class Nano
 		if( !ok ) Nano.Init();
 		if( style == null )
 			Debug.LogWarning("Nano: all nano images needs a style");
-		NanoRadioButton nbutton = new NanoRadioButton( parent, relativeRect, (NanoStyle)style, text, staticLabel, Nano.n._defaultFont );
+		NanoRadioButton nbutton = new NanoRadioButton( parent, relativeRect, style, text, staticLabel, Nano.n._defaultFont );
 		return nbutton;
 	}
 	
@@ -1745,17 +1745,17 @@ public class Nano
 			// This loop recurses into each child of a copy of the list, since the child's own Forget
 			// removes itself from this same children list.
 			foreach( NanoBin child in nbin.children.ToArray() )
-				Forget( (NanoObject)child );
+				Forget( child );
 			
 			// Walking backwards keeps the indices valid while each Forget call removes the child
 			// from nbin.children.
 			for( int i = nbin.children.Count-1; i >= 0; i-- )
-				Forget( (NanoObject)nbin.children[i] );
+				Forget( nbin.children[i] );
 			
 			// Same backwards walk for labels, since each label's Forget removes it from
 			// nbin.labels.
 			for( int i = nbin.labels.Count-1; i >= 0; i-- )
-				Forget( (NanoObject)nbin.labels[i] );
+				Forget( nbin.labels[i] );
 			
 			// An image is forgotten from the image lists of the render bins, not the bin lists, so
 			// it must not fall through to RemoveFromRenderBins(NanoBin).
@@ -1768,7 +1768,7 @@ public class Nano
 				{
 					NanoButton nbtn = nimg as NanoButton;
 					if( nbtn.defaultLabel != null )
-						Forget( (NanoObject)nbtn.defaultLabel );
+						Forget( nbtn.defaultLabel );
 				}
 				RemoveFromRenderBins( nimg );
 			}

@@ -194,14 +194,14 @@ public class NanoColorWheel : NanoImage
             // (maxDist, maxDist).
             float maxDist = _style.width * 0.5f;
 
-            PixelVect2 relPos = new PixelVect2((int)(Nano.mouse.position.x - absoluteX), (int)(Nano.mouse.position.y - absoluteY));
+            PixelVect2 relPos = new PixelVect2(Nano.mouse.position.x - absoluteX, Nano.mouse.position.y - absoluteY);
             relPos.Subtract(maxDist, maxDist);
             float dist = relPos.magnitude;
             // The locator stays 3 px inside the rim. With width 200, maxDist is 100, and a point
             // 150 px from the centre is scaled to 97 px.
             if (dist > maxDist - 3)
             {
-                relPos.Scale((float)(maxDist - 3) / dist);
+                relPos.Scale((maxDist - 3) / dist);
             }
             relPos.Add(maxDist, maxDist);
 
