@@ -30,12 +30,12 @@ public class NanoButton : NanoImage
     }
     public NanoButton(NanoBin parent, PixelRect relativeRect, NanoStyle style, string text, bool staticLabel, Font font) : base(parent, relativeRect, style)
     {
-        // Labels made here always use the shared text atlas.
-        bool antiAtlas = false;
+        // Labels made here never wrap.
+        bool wrap = false;
         if (staticLabel)
-            label = new NanoAtlasLabel(this, PixelVect2.zero, text, antiAtlas, 0, font, Nano.defaultFontSize);
+            label = new NanoAtlasLabel(this, PixelVect2.zero, text, wrap, 0, font, Nano.defaultFontSize);
         else
-            label = new NanoDynamicLabel(this, PixelVect2.zero, text, antiAtlas, 0, font, Nano.defaultFontSize);
+            label = new NanoDynamicLabel(this, PixelVect2.zero, text, wrap, 0, font, Nano.defaultFontSize);
         labels.Add(label);
 
         // The style must be a NanoButtonStyle; any other style makes the cast null and this line
