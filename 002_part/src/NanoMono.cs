@@ -142,7 +142,7 @@ public class NanoMono : MonoBehaviour
 			{
 				// The "_" name lets focus be moved onto this empty label, taking it away from any
 				// text field.
-				GUI.SetNextControlName( "_" );
+				GUI.SetNextControlName( Nano.UNFOCUS_CONTROL_NAME );
 				GUI.Label( UNFOCUS_ELEMENT_RECT, string.Empty );
 			}
 		}

@@ -44,7 +44,7 @@ public class NanoTextArea : NanoFakeObject
 		// A non-interactive area loses focus by moving it to a name no control is given.
 		if(focused && !interactive)
 		{
-			GUI.FocusControl("_");
+			GUI.FocusControl(Nano.UNFOCUS_CONTROL_NAME);
 		}
 	}
 

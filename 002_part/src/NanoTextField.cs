@@ -44,7 +44,7 @@ public class NanoTextField : NanoFakeObject
 		// A non-interactive field gives up focus, so it can't be typed into.
 		if(focused && !interactive)
 		{
-			GUI.FocusControl("_");
+			GUI.FocusControl(Nano.UNFOCUS_CONTROL_NAME);
 		}
 	}
 
