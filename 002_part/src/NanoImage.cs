@@ -423,9 +423,9 @@ public class NanoImage : NanoBin
     public void MoveVertices(int xOff, int yOff)
     {
         // The vertices are shifted in place; nothing is recomputed from the style.
-        for (int au = 0; au < vertices.Length; au++)
+        for (int i = 0; i < vertices.Length; i++)
         {
-            vertices[au].Add(xOff, yOff);
+            vertices[i].Add(xOff, yOff);
         }
     }
     /// <summary>
