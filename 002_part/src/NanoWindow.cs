@@ -24,7 +24,7 @@ public class NanoWindow : NanoImage
 		// Create the camera
 		camera = windowObject.AddComponent(typeof(Camera)) as Camera;
 		// Renders only layer 10 and clears only depth, so the window draws on top of the scene.
-		camera.cullingMask = 1 << 10;
+		camera.cullingMask = 1 << Nano.LAYER;
 		camera.clearFlags = CameraClearFlags.Depth;
 		camera.depth = 99;
 		camera.orthographic = true;
@@ -273,7 +273,6 @@ public class NanoWindow : NanoImage
 
 	public override void LayoutVertically(int[] padding, int spacing, bool ignoreHeight) 
 	{
-		NanoWindow window = this;
 		int paddingTop = -1;
 		int paddingLeft = -1;
 		if(padding != null && padding.Length == 4)
@@ -287,7 +286,7 @@ public class NanoWindow : NanoImage
 		// scroll.
 		if(GetType() == typeof(NanoWindow))
 		{
-			currentY += window.scrollOffset;
+			currentY += scrollOffset;
 		}
 
 		foreach(NanoBin child in children)
