@@ -102,7 +102,7 @@ public class NanoLabelPhotographer
 		var content = new GUIContent( text );
 		var size = new PixelVect2( _style.CalcSize( content ) );
 		// Example: a CalcSize height of 25 becomes ceil(22) = 22.
-		size.y = Mathf.CeilToInt( size.y * 0.88f ); // trim the height since the text doesn't actually go to the top
+		size.y = Mathf.CeilToInt( size.y * Nano.LINE_HEIGHT_FACTOR ); // trim the height since the text doesn't actually go to the top
 		var iTextHeight = size.y; // save off the old height so that we can use it for the vertical offset
 		if( wrap )
 		{
