@@ -42,7 +42,7 @@ public class Studio {
 	private NanoBin topBin;
 	private NanoBin mapHeaderBin;
 	private NanoBin mapHeaderDimmer;
-	private NanoBin mapTapBin;
+	private NanoBin mapTabBin;
 	private NanoRadioButton[] mapButtons;
 	private NanoImage normalCursorIcon;
 	private NanoImage drawCursorIcon;
@@ -113,7 +113,7 @@ public class Studio {
 		// -- top bin
 		topBin = Nano.Bin(new PixelRect(SCREEN_PADDING, SCREEN_PADDING, 0, BUTTON_LARGE_SIZE));
 	
-		// MAP TAP BIN --
+		// MAP TAB BIN --
 		// ---------------
 		mapHeaderBin    = Nano.Bin(topBin, new PixelRect(0, 0, 0, BUTTON_LARGE_SIZE));
 		// The overlay's depth is raised so it covers the tab and tool buttons when the map area is
@@ -121,18 +121,18 @@ public class Studio {
 		mapHeaderDimmer = Nano.Image(mapHeaderBin, new PixelRect(0, 0, mapHeaderBin.width, mapHeaderBin.height), styles.greyOverlayStyle);
 		mapHeaderDimmer.depth += 10;
 		
-		mapTapBin  = Nano.Bin(mapHeaderBin);
+		mapTabBin  = Nano.Bin(mapHeaderBin);
 		// There is one tab button per map icon. The binding loop below indexes mapButtons by
 		// inspectors.Length, so mapIcons must hold at least five entries.
 		mapButtons = new NanoRadioButton[ styles.mapIcons.Length ];
 		for (int i = 0; i < mapButtons.Length; i++) {
-			mapButtons[i]    = Nano.RadioButton(mapTapBin, mapButtonRect, styles.buttonLargeStyle);
+			mapButtons[i]    = Nano.RadioButton(mapTabBin, mapButtonRect, styles.buttonLargeStyle);
 			NanoImage mapButtonIcon = Nano.Image(mapButtons[i], iconRect, styles.mapIconStyles[i]);
 			mapButtonIcon.AlignCenterMiddle();
 		}
 		
-		mapTapBin.LayoutHorizontally(new int[4], BUTTON_LARGE_SPACING);
-		mapTapBin.FitToContent();
+		mapTabBin.LayoutHorizontally(new int[4], BUTTON_LARGE_SPACING);
+		mapTabBin.FitToContent();
 		
 		// MAP CURSOR BIN --
 		// -------------------
@@ -187,14 +187,14 @@ public class Studio {
 		// inspectors and the normal icon otherwise.
 		drawCursorIcon   = Nano.Image(cursorButtons[0],     cursorIconRect, styles.cursorIconStyles[1]);
 		
-		NanoImage cursorIcon1n = Nano.Image(cursorButtons[1],  cursorIconRect, styles.cursorIconStyles[2]);
-		NanoImage cursorIcon2n = Nano.Image(cursorButtons[2],  cursorIconRect, styles.cursorIconStyles[3]);
+		NanoImage moveToCursorIcon = Nano.Image(cursorButtons[1],  cursorIconRect, styles.cursorIconStyles[2]);
+		NanoImage rotateCursorIcon = Nano.Image(cursorButtons[2],  cursorIconRect, styles.cursorIconStyles[3]);
 		
 		normalCursorIcon.AlignCenterMiddle();
 		drawCursorIcon.AlignCenterMiddle();
 		
-		cursorIcon1n.AlignCenterMiddle();
-		cursorIcon2n.AlignCenterMiddle();
+		moveToCursorIcon.AlignCenterMiddle();
+		rotateCursorIcon.AlignCenterMiddle();
 		
 		drawCursorIcon.Hide();
 		
@@ -224,7 +224,7 @@ public class Studio {
 		
 		
 		menuButton.BindActivationEvent(new NanoAction(OnActivateMainMenu));
-		menuButton.BindDeactivationEvent(new NanoAction(OnDeativateMainMenu));
+		menuButton.BindDeactivationEvent(new NanoAction(OnDeactivateMainMenu));
 		
 		
 		// LeftAlt holds the rotate tool and LeftApple holds the move-to tool. Releasing either key
@@ -527,7 +527,7 @@ public class Studio {
 		if (!_fullscreen) {
 			// Entering fullscreen gives the walk camera the whole window and stops rendering the
 			// map camera.
-			Global.walkCamera.pixelRect = Helpers.GUI.GUI2ScreenSpace(new Rect(0f, 0f, (float) Nano.width, (float) Nano.height));
+			Global.walkCamera.pixelRect = Helpers.GUI.GUI2ScreenSpace(new Rect(0f, 0f, Nano.width, Nano.height));
 			StudioManager.mapCamera.enabled = false;
 			
 			_fullscreen = true;
@@ -787,7 +787,7 @@ public class Studio {
 		SetFocus(Studio.Focus.MAIN_MENU);
 	}
 	
-	private void OnDeativateMainMenu () {
+	private void OnDeactivateMainMenu () {
 		SetFocus(Studio.Focus.MAP);
 	}
 	private void OnActivateRotateTool () {
@@ -826,13 +826,13 @@ public class Studio {
 		float aspectRatio = (float) Screen.width / (float) Screen.height;
 		// The window is kept windowed, at least 1160x580, with an aspect ratio between 1.33 and 2.
 		// For example, 1000x900 becomes 1160x872.
-		if ( Screen.width < 1160 || Screen.height < 580 || aspectRatio < 1.33f || aspectRatio > 2f ) {
-			int adjustedWidth  = Mathf.Max(Screen.width, 1160);
-			int adjustedHeight = Mathf.Max(Screen.height, 580);
-			if (aspectRatio < 1.33f) {
-				adjustedHeight = (int) (adjustedWidth / 1.33f);
-			} else if (aspectRatio > 2f) {
-				adjustedWidth = (int) (adjustedHeight * 2f) + 1;
+		if ( Screen.width < StudioManager.MIN_SCREEN_WIDTH || Screen.height < StudioManager.MIN_SCREEN_HEIGHT || aspectRatio < StudioManager.MIN_SCREEN_ASPECT || aspectRatio > StudioManager.MAX_SCREEN_ASPECT ) {
+			int adjustedWidth  = Mathf.Max(Screen.width, StudioManager.MIN_SCREEN_WIDTH);
+			int adjustedHeight = Mathf.Max(Screen.height, StudioManager.MIN_SCREEN_HEIGHT);
+			if (aspectRatio < StudioManager.MIN_SCREEN_ASPECT) {
+				adjustedHeight = (int) (adjustedWidth / StudioManager.MIN_SCREEN_ASPECT);
+			} else if (aspectRatio > StudioManager.MAX_SCREEN_ASPECT) {
+				adjustedWidth = (int) (adjustedHeight * StudioManager.MAX_SCREEN_ASPECT) + 1;
 			}
 			bool fullscreen = false;
 			Screen.SetResolution(adjustedWidth, adjustedHeight, fullscreen);
