@@ -792,13 +792,13 @@ public class Studio {
 	}
 	private void OnActivateRotateTool () {
 		_mapTool = StudioMapTool.ROTATE;
-		map.OnActivateOrbitor();
+		map.OnActivateOrbiter();
 		cursor.type = Cursor.Type.ROTATE;
 	}
 	
 	private void OnDeactivateRotateTool () {
 		_mapTool = StudioMapTool.EDIT;
-		map.OnDeactivateOrbitor();
+		map.OnDeactivateOrbiter();
 		if (activeInspector.GetType() == typeof(SoundMapInspector) || activeInspector.GetType() == typeof(InfoInspector)) {
 			cursor.type = Cursor.Type.NORMAL;
 		} else {

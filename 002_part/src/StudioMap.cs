@@ -54,19 +54,19 @@ public class StudioMap : MonoBehaviour {
         }
     }
 
-    public void OnActivateOrbitor() {
+    public void OnActivateOrbiter() {
         orbitor.Activate();
     }
 
-    public void OnDeactivateOrbitor() {
+    public void OnDeactivateOrbiter() {
         orbitor.Deactivate();
     }
 
     public void UpdateStartMarker() {
         // startPosition is normalized 0..1 with y running north to south, so y = 0 gives z = +100.
         // The marker floats 3.5 units above the ground.
-        var x = Mathf.Lerp(-100, 100, (float)Global.activeSoundfield.startPosition.x);
-        var y = Mathf.Lerp(100, -100, (float)Global.activeSoundfield.startPosition.y);
+        var x = Mathf.Lerp(-100, 100, Global.activeSoundfield.startPosition.x);
+        var y = Mathf.Lerp(100, -100, Global.activeSoundfield.startPosition.y);
         var position = new Vector3(x, patchTerrain.Ground(new Vector3(x, 0, y)).y + 3.5f, y);
         startMarker.position = position;
         startMarker.eulerAngles = Global.activeSoundfield.startRotation;
@@ -101,7 +101,7 @@ public class StudioMap : MonoBehaviour {
         var screenRay = StudioManager.mapCamera.ScreenPointToRay(screenPosition.vector3);
         RaycastHit guiTerrainHit;
         guiTerrainHit = new RaycastHit();
-        LayerMask inclusiveMask = Helpers.Layer.InclusiveMask(8);
+        LayerMask inclusiveMask = Helpers.Layer.InclusiveMask(StudioManager.MAP_GUI_LAYER);
         if (Physics.Raycast(screenRay, out guiTerrainHit, Mathf.Infinity, (int)inclusiveMask)) {
             return guiTerrainHit.point;
         }
@@ -152,8 +152,8 @@ public class StudioMap : MonoBehaviour {
     }
 
     public static Vector3 TerrainUV2World(Vect2 position) {
-        var x = Mathf.Lerp(-100, 100, (float)position.x);
-        var z = Mathf.Lerp(100, -100, (float)position.y);
+        var x = Mathf.Lerp(-100, 100, position.x);
+        var z = Mathf.Lerp(100, -100, position.y);
         return new Vector3(x, 0, z);
     }
 
