@@ -10,7 +10,7 @@ public class StudioTerrain : MonoBehaviour {
     /// </summary>
     const int RESOLUTION = 64;
     const float RESOLUTION_NORMALIZER = 1f / (float)(RESOLUTION - 1);
-    const float BILLINEAR_EDGE_CLAMP_FACTOR = 0.99f;
+    const float BILINEAR_EDGE_CLAMP_FACTOR = 0.99f;
     const float BASE_HEIGHT_FACTOR = 0.03f;
 
     public Material baseMaterial;
@@ -54,7 +54,7 @@ public class StudioTerrain : MonoBehaviour {
         var quad = new int[4];
         var quadToTris = new int[]{ 0, 1, 2, 2, 3, 0 };
         int b = 0;
-        meshCollider = GetComponent<MeshCollider>() as MeshCollider;
+        meshCollider = GetComponent<MeshCollider>();
         // Toss a fake texture on the heightmap to start with
         groundZero = new Texture2D(4, 4);
         var emptyColors = new Color[4 * 4];
@@ -99,7 +99,7 @@ public class StudioTerrain : MonoBehaviour {
         terrainMesh.triangles = terrainTriangles;
         terrainMesh.RecalculateNormals();
 
-        var meshFilter = GetComponent<MeshFilter>() as MeshFilter;
+        var meshFilter = GetComponent<MeshFilter>();
         meshFilter.mesh = terrainMesh;
 
         // Base
@@ -107,7 +107,7 @@ public class StudioTerrain : MonoBehaviour {
         baseMesh.name = "StudioTerrainBase";
         var basehost = new GameObject("Base");
         basehost.transform.parent = transform;
-        basehost.layer = 8;
+        basehost.layer = StudioManager.MAP_GUI_LAYER;
         // Each edge holds RESOLUTION pairs of vertices, a base one (even index) and a top one (odd
         // index). This layout is what UpdateMesh's i * 2 + 1 relies on.
         baseVertices = new Vector3[RESOLUTION * 2 * 4];
@@ -181,9 +181,9 @@ public class StudioTerrain : MonoBehaviour {
         baseMesh.triangles = baseTriangles;
         baseMesh.RecalculateNormals();
 
-        var baseFilter = basehost.AddComponent<MeshFilter>() as MeshFilter;
+        var baseFilter = basehost.AddComponent<MeshFilter>();
         baseFilter.mesh = baseMesh;
-        var baseRend = basehost.AddComponent<MeshRenderer>() as MeshRenderer;
+        var baseRend = basehost.AddComponent<MeshRenderer>();
         baseRend.material = baseMaterial;
     }
 
@@ -192,9 +192,9 @@ public class StudioTerrain : MonoBehaviour {
         for (int z = 0; z < RESOLUTION; z++) {
             // Scaling by 0.99 keeps samples just inside 1.0; at the far edge bilinear filtering
             // would otherwise blend in clamped border texels. The last vertex reads from 0.99.
-            float u = (float)z * RESOLUTION_NORMALIZER * BILLINEAR_EDGE_CLAMP_FACTOR;
+            float u = (float)z * RESOLUTION_NORMALIZER * BILINEAR_EDGE_CLAMP_FACTOR;
             for (int x = 0; x < RESOLUTION; x++) {
-                float v = (float)x * RESOLUTION_NORMALIZER * BILLINEAR_EDGE_CLAMP_FACTOR;
+                float v = (float)x * RESOLUTION_NORMALIZER * BILINEAR_EDGE_CLAMP_FACTOR;
                 // Heights run from 0 to heightmapScale, by grayscale. GetPixelBilinear requires a
                 // readable texture.
                 terrainVertices[vertexIndex++].y = heightmap.GetPixelBilinear(u, v).grayscale * heightmapScale;
