@@ -10,7 +10,7 @@ public class Sound
 	/// <summary>
 	/// Animation samples per second of audio.
 	/// </summary>
-	public const int ANIMATION_SAMPLEERATE = 60;
+	public const int ANIMATION_SAMPLERATE = 60;
 	// We need a minimum value (greater than zero, as zero is used as a flag for existing sounds before the use of pitch was introduced).
 	public const float MIN_PITCH = 0.1f;
 	public const float MAX_PITCH = 2f;
@@ -166,9 +166,9 @@ public class Sound
 	private IEnumerator LoadCoroutine(string dataDirectoryPath, Progress loadProgress)
 	{
 		string downloadPrefix = Global.isStudio ? "file://" : string.Empty;
-		string fileName = downloadPrefix + GetOggFilePath(dataDirectoryPath);
+		string url = downloadPrefix + GetOggFilePath(dataDirectoryPath);
 		
-		WWW download = new WWW(fileName);
+		WWW download = new WWW(url);
 				
 		while(!download.isDone) 
 		{
@@ -191,7 +191,7 @@ public class Sound
 			// A clip that failed to load has no samples; its animation is one silent value.
 			if(_clip.loadState == AudioDataLoadState.Failed)
 			{
-				animation = new FloatBuffer(new float[1], ANIMATION_SAMPLEERATE);
+				animation = new FloatBuffer(new float[1], ANIMATION_SAMPLERATE);
 				_isLoaded = true;
 				yield break;
 			}
@@ -204,7 +204,7 @@ public class Sound
 		
 		// Encoding resamples to 44100 Hz, so a bin is 735 samples. A 10 s stereo clip gives 1200
 		// bins instead of 600. Lookup is by fraction, so they still span the whole clip.
-		int sampleBinSize = Mathf.FloorToInt(clip.frequency / (float)ANIMATION_SAMPLEERATE);
+		int sampleBinSize = Mathf.FloorToInt(clip.frequency / (float)ANIMATION_SAMPLERATE);
 		int floatListSize = Mathf.FloorToInt((float)audiodata.Length / (float)sampleBinSize);
 		float[] floatArray = new float[floatListSize];
 			
@@ -220,7 +220,7 @@ public class Sound
 			floatArray[i] /= (float)sampleBinSize;
 		}
 		
-		animation = new FloatBuffer(floatArray, ANIMATION_SAMPLEERATE);
+		animation = new FloatBuffer(floatArray, ANIMATION_SAMPLERATE);
 		
 		// Set only after the animation is built, because Soundfield waits on this flag.
 		_isLoaded = true;
