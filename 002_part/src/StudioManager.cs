@@ -457,7 +457,7 @@ public class StudioManager : MonoBehaviour
         }
 
         // Every waveform texture is 300×180.
-        WaveRenderer waveRenderer = new WaveRenderer(300, 180);
+        WaveRenderer waveRenderer = new WaveRenderer(Studio.WAVEFORM_WIDTH, Studio.WAVEFORM_HEIGHT);
         Texture2D[] waveforms = waveRenderer.Render(animations);
 
         for(int i = 0; i < soundfield.soundCount; i++)

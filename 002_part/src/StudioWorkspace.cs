@@ -107,7 +107,7 @@ public class StudioWorkspace
 	public void Synchronize()
 	{
 		_isSynchronizing = true;
-		manager.StartCoroutine(SynchchronizationProcess());
+		manager.StartCoroutine(SynchronizationProcess());
 	}
 
 	/// <summary>
@@ -115,7 +115,7 @@ public class StudioWorkspace
 	/// list. Sounds and photos are only marked in the first pass, and their converting and loading
 	/// happen later across frames.
 	/// </summary>
-	private IEnumerator SynchchronizationProcess()
+	private IEnumerator SynchronizationProcess()
 	{
 		// Counted before syncing, so that the number of sounds added to the active field can be
 		// reported at the end.
@@ -161,7 +161,7 @@ public class StudioWorkspace
 					while(!sound.isLoaded)
 						yield return 0;
 					
-					WaveRenderer renderer = new WaveRenderer(300,180);
+					WaveRenderer renderer = new WaveRenderer(Studio.WAVEFORM_WIDTH,Studio.WAVEFORM_HEIGHT);
 					Texture2D[] waves = renderer.Render (new FloatBuffer[]{sound.animation});
 					sound.waveform = waves[0];
 					sound.waveform.name = "wave " + sound.name;
@@ -273,14 +273,14 @@ public class StudioWorkspace
 
 				// check if we already know it from this session. That means it was probably renamed from the studio
 
-				Soundfield registredSoundfield = FindRegistredSoundfield(oldTitle);
+				Soundfield registeredSoundfield = FindRegisteredSoundfield(oldTitle);
 
-				if(registredSoundfield != null)
+				if(registeredSoundfield != null)
 				{
-					if(registredSoundfield.title != soundfield.title)
+					if(registeredSoundfield.title != soundfield.title)
 					{	// then update the studio, as it was renamed from this program
-						registredSoundfield.title = soundfield.title;
-						StudioManager.studio.OnSoundfieldRenamed(registredSoundfield);
+						registeredSoundfield.title = soundfield.title;
+						StudioManager.studio.OnSoundfieldRenamed(registeredSoundfield);
 						Debug.Log("A soundfield titled '" + oldTitle + "' was renamed to '" + soundfield.title + "' during runtime");
 					}
 				}
@@ -353,7 +353,7 @@ public class StudioWorkspace
 		}
 	}
 
-	private Soundfield FindRegistredSoundfield(string title)
+	private Soundfield FindRegisteredSoundfield(string title)
 	{
 		return (soundfields.Find(delegate(Soundfield soundfield)
 		{
