@@ -20,7 +20,7 @@ public class Translator
 	private const Language NATIVE_LANGUAGE = Language.English;
 	private const Language DEFAULT_LANGUAGE = Language.Danish;
 
-	private const string PLAYER_PREF_LANUGAGE_KEY = "TranslatorLanguage";
+	private const string PLAYER_PREF_LANGUAGE_KEY = "TranslatorLanguage";
 
 	private static Translator self;
 	private Language _language;
@@ -90,10 +90,10 @@ public class Translator
 
 		// A missing preference defaults to Danish. A stored name that is not a Language makes
 		// Enum.Parse throw.
-		if( ! PlayerPrefs.HasKey(PLAYER_PREF_LANUGAGE_KEY))
-			PlayerPrefs.SetString( PLAYER_PREF_LANUGAGE_KEY, Language.Danish.ToString() );
+		if( ! PlayerPrefs.HasKey(PLAYER_PREF_LANGUAGE_KEY))
+			PlayerPrefs.SetString( PLAYER_PREF_LANGUAGE_KEY, Language.Danish.ToString() );
 		
-		_language = (Language)System.Enum.Parse(typeof(Language), PlayerPrefs.GetString( PLAYER_PREF_LANUGAGE_KEY.ToString() ) );
+		_language = (Language)System.Enum.Parse(typeof(Language), PlayerPrefs.GetString( PLAYER_PREF_LANGUAGE_KEY ) );
 	}
 	
 	public static Language language
@@ -108,7 +108,7 @@ public class Translator
 		set
 		{
 			self._language = value;
-			PlayerPrefs.SetString(PLAYER_PREF_LANUGAGE_KEY, value.ToString());
+			PlayerPrefs.SetString(PLAYER_PREF_LANGUAGE_KEY, value.ToString());
 		}
 	}
 	
