@@ -54,7 +54,7 @@ public class StudioMainMenu
         NanoBin versionBin = Nano.Bin(window, new PixelRect(quickGuideBin.x + quickGuideBin.width + 14, 14, 300, 40));
         Nano.AtlasLabel(versionBin, new PixelVect2(0, 0), Translator.Get("Version"), styles.labelFont);
         // Shows as e.g. "36 (5 March 2014)"; the month name follows the current culture.
-        string versionString = 36 + " (" + Global.VERSION_DATE.ToString("d MMMM yyyy") + ")";
+        string versionString = Global.VERSION_NUMBER + " (" + Global.VERSION_DATE.ToString("d MMMM yyyy") + ")";
         Nano.AtlasLabel(versionBin, new PixelVect2(0, 23), versionString, styles.tinyFont);
 
         NanoBin languageBin = Nano.Bin(window, new PixelRect(quickGuideBin.x + quickGuideBin.width + 14, versionBin.yMax + 14, 300, 400));
