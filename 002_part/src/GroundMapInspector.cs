@@ -66,7 +66,7 @@ public class GroundMapInspector : MapInspector {
 		leftDimmer.depth += 5;
 		
 		// Right panel
-		rightBin = Nano.Bin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPERATION, 0, 0, this.height));
+		rightBin = Nano.Bin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPARATION, 0, 0, this.height));
 		
 		// Width starts at zero and is set in UpdateRect from the space left after the left panel.
 		rightPanel = Nano.Image(rightBin, new PixelRect(0, labelHeight, 0, 180), styles.panelStyle);
@@ -84,7 +84,7 @@ public class GroundMapInspector : MapInspector {
 		
 		Nano.Image(rightPanel, new PixelRect(checkersBg.xMax, 0, 4, 180), styles.seperatorStyle);
 
-		innerRightBin = Nano.Bin(rightPanel, new PixelRect(checkersBg.xMax + UI_PANEL_SEPERATION, 0, 295, 180));
+		innerRightBin = Nano.Bin(rightPanel, new PixelRect(checkersBg.xMax + UI_PANEL_SEPARATION, 0, 295, 180));
 		
 		NanoBin controlLabelBin = Nano.Bin(innerRightBin, new PixelRect(0, 0, CONTROLLER_LABEL_BIN_WIDTH, 180));
 		
@@ -99,7 +99,7 @@ public class GroundMapInspector : MapInspector {
 		bool legibleWordSpacing = true;
 		controlLabelBin.LayoutVertically(29, legibleWordSpacing);
 		
-		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPERATION, 0, 220, 180));
+		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 		
 		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, 0.5f);
 		// The slider spans 0..1 while opacity spans BRUSH_OPACITY_MIN..1, so the default opacity
@@ -221,7 +221,7 @@ public class GroundMapInspector : MapInspector {
 		this.width = newRect.width;
 		
 		// The right panel takes whatever width the left panel and separator leave over.
-		rightBin.width = width - leftBin.width - UI_PANEL_SEPERATION;
+		rightBin.width = width - leftBin.width - UI_PANEL_SEPARATION;
 		rightPanel.width = rightBin.width;
 		rightPanelInnerShadow.width = rightBin.width;
 		rightDimmer.width = rightPanel.width;

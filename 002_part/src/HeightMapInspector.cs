@@ -58,7 +58,7 @@ public class HeightMapInspector : MapInspector {
 		leftDimmer.depth += 5;
 		
 		// Right panel
-		rightBin = Nano.Bin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPERATION, 0, 0, this.height));
+		rightBin = Nano.Bin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPARATION, 0, 0, this.height));
 		
 		rightPanel = Nano.Image(rightBin, new PixelRect(0, labelHeight, 0, 180), styles.panelStyle);
 
@@ -74,7 +74,7 @@ public class HeightMapInspector : MapInspector {
 		
 		Nano.Image(rightPanel, new PixelRect(checkersBg.xMax, 0, 4, 180), styles.seperatorStyle);
 		
-		innerRightBin = Nano.Bin(rightPanel, new PixelRect(checkersBg.xMax + UI_PANEL_SEPERATION, 0, 310, 180));
+		innerRightBin = Nano.Bin(rightPanel, new PixelRect(checkersBg.xMax + UI_PANEL_SEPARATION, 0, 310, 180));
 		
 		NanoBin controlLabelBin = Nano.Bin(innerRightBin, new PixelRect(0, 0, CONTROLLER_LABEL_BIN_WIDTH, 180));
 		
@@ -87,7 +87,7 @@ public class HeightMapInspector : MapInspector {
 		bool legibleWordSpacing = true;
 		controlLabelBin.LayoutVertically(29, legibleWordSpacing);
 		
-		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPERATION, 0, 220, 180));
+		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 		
 		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, 0.5f);
 		// The Force slider is the opacity slider, shown in 0..1 and mapped to
@@ -206,7 +206,7 @@ public class HeightMapInspector : MapInspector {
 	public override void UpdateRect(PixelRect newRect) {
 		this.width = newRect.width;
 		
-		rightBin.width = width - leftBin.width - UI_PANEL_SEPERATION;
+		rightBin.width = width - leftBin.width - UI_PANEL_SEPARATION;
 		rightPanel.width = rightBin.width;
 		rightPanelInnerShadow.width = rightBin.width;
 		rightDimmer.width = rightPanel.width;

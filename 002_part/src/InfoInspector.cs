@@ -48,7 +48,7 @@ public class InfoInspector : MapInspector {
 		NanoButton backupButton = Nano.Button(leftPanel, new PixelRect(exportButton.xMax + 4, exportLabel.yMax + 12 + 4, 67, styles.buttonSmallLongStyle.height), styles.buttonSmallLongStyle, Translator.Get("Backup"));
 		
 		// Right panel
-		rightBin = new NanoBin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPERATION, 0, 0, height));
+		rightBin = new NanoBin(this, new PixelRect(leftBin.xMax + UI_PANEL_SEPARATION, 0, 0, height));
 		
 		// Inspector label for this panel
 		Nano.AtlasLabel(rightBin, Translator.Get("Information"), styles.labelFont);
@@ -76,7 +76,7 @@ public class InfoInspector : MapInspector {
 		bool legibleWordSpacing = true;
 		controllerLabelBin1.LayoutVertically(29, legibleWordSpacing);
 		
-		NanoBin controllerBin1 = Nano.Bin(innerRightBin1, new PixelRect(controllerLabelBin1.xMax + UI_PANEL_SEPERATION, 0, 220, 152));
+		NanoBin controllerBin1 = Nano.Bin(innerRightBin1, new PixelRect(controllerLabelBin1.xMax + UI_PANEL_SEPARATION, 0, 220, 152));
 		
 		NanoBin titleFieldBin = Nano.Bin(controllerBin1, new PixelRect(0, 0, 220, 24));
 		titleField = Nano.TextField(titleFieldBin, new PixelRect(0, 0, 220, 24), "text field!", 100);
@@ -94,12 +94,12 @@ public class InfoInspector : MapInspector {
 		
 		controllerLabelBin1.LayoutOffset(new PixelVect2(0, 6));
 		
-		innerRightBin2 = Nano.Bin(rightPanel, new PixelRect(innerRightBin1.xMax + UI_PANEL_SEPERATION, innerRightBin1.yMin, 0, innerRightBin1.height));
+		innerRightBin2 = Nano.Bin(rightPanel, new PixelRect(innerRightBin1.xMax + UI_PANEL_SEPARATION, innerRightBin1.yMin, 0, innerRightBin1.height));
 		
 		NanoBin controllerLabelBin2 = Nano.Bin(innerRightBin2, new PixelRect(0, 0, CONTROLLER_LABEL_BIN2_WIDTH, 152));
 		NanoLabel descLabel = Nano.AtlasLabel(controllerLabelBin2, new PixelVect2(0, 6), Translator.Get("Description"));
 		descLabel.AlignRight();
-		descriptionArea = Nano.TextArea(innerRightBin2, new PixelRect(controllerLabelBin2.xMax + UI_PANEL_SEPERATION, 0, 0, innerRightBin2.height), string.Empty, 1000);
+		descriptionArea = Nano.TextArea(innerRightBin2, new PixelRect(controllerLabelBin2.xMax + UI_PANEL_SEPARATION, 0, 0, innerRightBin2.height), string.Empty, 1000);
 
 		setStartPositionButton.BindActivationEvent(OnUpdateStartPosition);
 		startPositionTestButton.BindActivationEvent(OnTestStartPosition);
@@ -198,7 +198,7 @@ public class InfoInspector : MapInspector {
 	public override void UpdateRect(PixelRect newRect) {
 		this.width = newRect.width;
 		
-		rightBin.width = width - leftBin.width - UI_PANEL_SEPERATION;
+		rightBin.width = width - leftBin.width - UI_PANEL_SEPARATION;
 		rightPanel.width = rightBin.width;
 		rightDimmer.width = rightPanel.width;
 		rightPanelInnerShadow.width = rightBin.width;

@@ -8,7 +8,7 @@ public class MapInspector : NanoBin {
 	/// </summary>
 	public     const int    MARGIN_TOP = Studio.VIEWPORT_MARGIN_TOP + 3;
 	public     const int    LABEL_HEIGHT   = 23;
-	public     const int    UI_PANEL_SEPERATION = 10;
+	public     const int    UI_PANEL_SEPARATION = 10;
 
 	protected  const float  DEFAULT_BRUSH_SIZE       = 0.5f;
 	protected  const float  DEFAULT_BRUSH_OPACITY    = 0.5f;
