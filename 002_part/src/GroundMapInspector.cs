@@ -101,11 +101,11 @@ public class GroundMapInspector : MapInspector {
 		
 		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 		
-		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, 0.5f);
+		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, DEFAULT_BRUSH_SIZE);
 		// The slider spans 0..1 while opacity spans BRUSH_OPACITY_MIN..1, so the default opacity
 		// of 0.5 is mapped back to its slider position.
-		opacitySlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, 0.5f));
-		brightnessSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, 1.0f);
+		opacitySlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, DEFAULT_BRUSH_OPACITY));
+		brightnessSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, DEFAULT_BRUSH_BRIGHTNESS);
 		controlBin.LayoutVertically(29, legibleWordSpacing);
 		controlBin.FitToContent();
 		
@@ -131,8 +131,8 @@ public class GroundMapInspector : MapInspector {
 		for (int i = 0; i < tools.Length; i++) {
 			// Must agree with the slider defaults above, since ActivatePaintTool copies these
 			// values back into the sliders.
-			tools[i].size = 0.5f;
-			tools[i].opacity = 0.5f;
+			tools[i].size = DEFAULT_BRUSH_SIZE;
+			tools[i].opacity = DEFAULT_BRUSH_OPACITY;
 		}
 		
 		// The first tool is active before any button is pressed, so the slider callbacks always
@@ -170,9 +170,9 @@ public class GroundMapInspector : MapInspector {
 			brushDisplay.texture = painter.brushPreview;
 			// Pushes the slider defaults into the new painter, which is null until now, so the
 			// slider callbacks cannot run before this point.
-			OnSizeSliderChanged(0.5f);
-			OnOpacitySliderChanged(Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, 0.5f));
-			OnBrightnessSliderChanged(1.0f);
+			OnSizeSliderChanged(DEFAULT_BRUSH_SIZE);
+			OnOpacitySliderChanged(Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, DEFAULT_BRUSH_OPACITY));
+			OnBrightnessSliderChanged(DEFAULT_BRUSH_BRIGHTNESS);
 		} else {
 			painter.canvas = Global.activeSoundfield.groundColormap;
 		}

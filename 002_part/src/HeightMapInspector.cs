@@ -89,10 +89,10 @@ public class HeightMapInspector : MapInspector {
 		
 		NanoBin controlBin = Nano.Bin(innerRightBin, new PixelRect(controlLabelBin.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 		
-		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, 0.5f);
+		sizeSlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, DEFAULT_BRUSH_SIZE);
 		// The Force slider is the opacity slider, shown in 0..1 and mapped to
 		// BRUSH_OPACITY_MIN..1.
-		opacitySlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, 0.5f));
+		opacitySlider = Nano.Slider(controlBin, new PixelRect(0, 0, 220, 25), styles.sliderStyle, Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1.0f, DEFAULT_BRUSH_OPACITY));
 		controlBin.LayoutVertically(29, legibleWordSpacing);
 		controlBin.FitToContent();
 		
@@ -113,8 +113,8 @@ public class HeightMapInspector : MapInspector {
 		tools[4] = new PaintTool(this, Painter.Tool.SHARPEN, rightBin, Translator.Get("Sharpness tool"), styles.labelFont);
 
 		for (int i = 0; i < tools.Length; i++) {
-			tools[i].size = 0.5f;
-			tools[i].opacity = 0.5f;
+			tools[i].size = DEFAULT_BRUSH_SIZE;
+			tools[i].opacity = DEFAULT_BRUSH_OPACITY;
 		}
 		
 		activatedTool = tools[0];
@@ -147,7 +147,7 @@ public class HeightMapInspector : MapInspector {
 				styles.brushTexture
 				);
 			brushDisplay.texture = painter.brushPreview;
-			OnSizeSliderChanged(0.5f);
+			OnSizeSliderChanged(DEFAULT_BRUSH_SIZE);
 			// The slider starts at InverseLerp of 0.5, which maps back to the tools' opacity 0.5.
 			OnOpacitySliderChanged(opacitySlider.value);
 		} else {

@@ -165,19 +165,19 @@ public class SkyMapInspector : MapInspector
             layoutSlider, 
             new PixelRect(0, 0, 220, 25), 
             styles.sliderStyle, 
-            0.5f);
+            DEFAULT_BRUSH_SIZE);
 
         opacitySlider    = Nano.Slider(
             layoutSlider, 
             new PixelRect(0, 0, 220, 25), 
             styles.sliderStyle, 
-            Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1f, 0.5f));
+            Mathf.InverseLerp(BRUSH_OPACITY_MIN, 1f, DEFAULT_BRUSH_OPACITY));
 
         brightnessSlider = Nano.Slider(
             layoutSlider, 
             new PixelRect(0, 0, 220, 25), 
             styles.sliderStyle, 
-            1f);
+            DEFAULT_BRUSH_BRIGHTNESS);
 
         layoutSlider.LayoutVertically(29, ignoreHeight: true);
         layoutSlider.FitToContent();
@@ -216,8 +216,8 @@ public class SkyMapInspector : MapInspector
 
         for (int i = 0; i < tools.Length; i++)
         {
-            tools[i].size    = 0.5f;
-            tools[i].opacity = 0.5f;
+            tools[i].size    = DEFAULT_BRUSH_SIZE;
+            tools[i].opacity = DEFAULT_BRUSH_OPACITY;
         }
 
         // Set before the sliders are bound, because every slider handler writes into
@@ -270,9 +270,9 @@ public class SkyMapInspector : MapInspector
 
             // Pushes the initial slider values into the new painter, which had none before this
             // point.
-            OnSizeSliderChanged(0.5f);
+            OnSizeSliderChanged(DEFAULT_BRUSH_SIZE);
             OnOpacitySliderChanged(opacitySlider.value);
-            OnBrightnessSliderChanged(1f);
+            OnBrightnessSliderChanged(DEFAULT_BRUSH_BRIGHTNESS);
         }
         else
         {
