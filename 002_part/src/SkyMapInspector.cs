@@ -96,13 +96,13 @@ public class SkyMapInspector : MapInspector
 
         rightBin      = Nano.Bin(
             this, 
-            new PixelRect(leftBin.xMax + 10, 0, 0, height));
+            new PixelRect(leftBin.xMax + UI_PANEL_SEPARATION, 0, 0, height));
 
 
         
         rightPanel  = Nano.Image(
             rightBin, 
-            new PixelRect(0, 23, 0, 180),
+            new PixelRect(0, labelHeight, 0, 180),
             styles.panelStyle);
         
         rightDimmer = Nano.Image(
@@ -140,7 +140,7 @@ public class SkyMapInspector : MapInspector
 
         innerRightBin = Nano.Bin(
             rightPanel, 
-            new PixelRect(checkersBackground.xMax + 10, 0, 295, 180));
+            new PixelRect(checkersBackground.xMax + UI_PANEL_SEPARATION, 0, 295, 180));
 
         NanoBin layoutController = Nano.Bin(
             innerRightBin, 
@@ -159,7 +159,7 @@ public class SkyMapInspector : MapInspector
 
         NanoBin layoutSlider = Nano.Bin(
             innerRightBin, 
-            new PixelRect(layoutController.xMax + 10, 0, 220, 180));
+            new PixelRect(layoutController.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 
         sizeSlider       = Nano.Slider(
             layoutSlider, 
@@ -349,7 +349,7 @@ public class SkyMapInspector : MapInspector
     {
         this.width = newRect.width;
         // Example: an inspector 900 px wide with a 240 px left bin gives 900 - 240 - 10 = 650 px.
-        rightBin.width = width - leftBin.width - 10;
+        rightBin.width = width - leftBin.width - UI_PANEL_SEPARATION;
         rightPanel.width = rightBin.width;
         rightPanelInnerShadow.width = rightBin.width;
         rightDimmer.width = rightPanel.width;

@@ -88,7 +88,7 @@ public class SoundMapInspector : MapInspector
             Translator.Get("Sounds"), 
             styles.labelFont);
 
-        soundBrowser = new NanoWindow(leftBin, new PixelRect(0, 23, leftBin.width, 180), styles.windowStyle);
+        soundBrowser = new NanoWindow(leftBin, new PixelRect(0, labelHeight, leftBin.width, 180), styles.windowStyle);
         
         leftDimmer   = Nano.Image(
             soundBrowser,
@@ -119,7 +119,7 @@ public class SoundMapInspector : MapInspector
 
         rightBin      = new NanoBin(
             this, 
-            new PixelRect(leftBin.xMax + 10, 0, 0, height));
+            new PixelRect(leftBin.xMax + UI_PANEL_SEPARATION, 0, 0, height));
 
         Nano.AtlasLabel(
             rightBin, 
@@ -128,7 +128,7 @@ public class SoundMapInspector : MapInspector
 
         rightPanel  = new NanoImage(
             rightBin, 
-            new PixelRect(0, 23, 0, 180), 
+            new PixelRect(0, labelHeight, 0, 180), 
             styles.panelStyle);
         
         rightDimmer = Nano.Image(
@@ -162,7 +162,7 @@ public class SoundMapInspector : MapInspector
 
         innerRightBin = Nano.Bin(
             rightPanel, 
-            new PixelRect(waveBackground.xMax + 10, 0, 310, 180));
+            new PixelRect(waveBackground.xMax + UI_PANEL_SEPARATION, 0, 310, 180));
 
         NanoBin layoutController = Nano.Bin(innerRightBin, new PixelRect(0, 0, CONTROLLER_LABEL_BIN_WIDTH, 180));
 
@@ -182,7 +182,7 @@ public class SoundMapInspector : MapInspector
 
         layoutController.LayoutVertically(29, ignoreHeight: true);
 
-        NanoBin layoutSlider      = Nano.Bin(innerRightBin, new PixelRect(layoutController.xMax + 10, 0, 220, 180));
+        NanoBin layoutSlider      = Nano.Bin(innerRightBin, new PixelRect(layoutController.xMax + UI_PANEL_SEPARATION, 0, 220, 180));
 
         NanoBin layoutNameField = Nano.Bin(layoutSlider, new PixelRect(0, 0, 220, 24));
         nameField          = Nano.TextField(layoutNameField, new PixelRect(0, 0, 220, 24), "text field!", 45);
@@ -494,7 +494,7 @@ public class SoundMapInspector : MapInspector
     public override void UpdateRect(PixelRect newRect)
     {
         width = newRect.width;
-        rightBin.width = width - leftBin.width - 10;
+        rightBin.width = width - leftBin.width - UI_PANEL_SEPARATION;
         rightPanel.width = rightBin.width;
         rightDimmer.width = rightPanel.width;
         rightPanelInnerShadow.width = rightBin.width;
