@@ -354,9 +354,9 @@ public class SoundMapInspector : MapInspector
     {
         spriteManager.Add(StudioManager.conductor.players);
 
-        foreach (SoundSprite player in spriteManager.sprites)
+        foreach (SoundSprite sprite in spriteManager.sprites)
         {
-            AddPlayerGUI(player);
+            AddPlayerGUI(sprite);
         }
 
         // Stacks the buttons after all of them exist; they are created at 0,0.
