@@ -307,9 +307,7 @@ public class Painter
 						int brushX = x - originX;
 						int brushI = brushY * _brushPixelSize + brushX;
 
-						Color textureCol = col;
-						
-						brushPreviewPixels[canvasI] = textureCol * brushAlphaValues[brushI];
+						brushPreviewPixels[canvasI] = col * brushAlphaValues[brushI];
 					}
 					else
 					{
@@ -432,11 +430,11 @@ public class Painter
         // One particle per stroke. These values are the particle's corner, not its centre. The
         // exclusive upper bound keeps the whole particle inside the brush rect, so brush indices
         // stay valid.
-        int particleCenterX = Random.Range(brushRect.xMin, brushRect.xMax-_sprayParticlePixelSize);
-        int particleCenterY = Random.Range(brushRect.yMin, brushRect.yMax-_sprayParticlePixelSize);
+        int particleCornerX = Random.Range(brushRect.xMin, brushRect.xMax-_sprayParticlePixelSize);
+        int particleCornerY = Random.Range(brushRect.yMin, brushRect.yMax-_sprayParticlePixelSize);
         
         PixelRect particleRect = 
-            new PixelRect(particleCenterX, particleCenterY, _sprayParticlePixelSize, _sprayParticlePixelSize);
+            new PixelRect(particleCornerX, particleCornerY, _sprayParticlePixelSize, _sprayParticlePixelSize);
         PixelRect trimmedParticleRect = particleRect.Trimmed(canvasRect);
         
         // for each pixel in the canvase
@@ -470,10 +468,10 @@ public class Painter
 		// pixel among 24 neighbours at 1 rises by 0.96.
 		const int r = 2; // this is the blur kernel radius
 		const int diameter = r*2+1;
-		const float diameterSq = 1f/(diameter*diameter);
+		const float inverseDiameterSq = 1f/(diameter*diameter);
 		
 		Color col;
-		int canvasI,  canvasY_off, canvasX_off, iMin, jMin, iMax, jMax, brushI, brushX, brushY;
+		int canvasI,  canvasY_off, canvasX_off, windowI, iMax, jMax, brushI, brushX, brushY;
 		float scale;
 		for(int y = trimmedBrushRect.yMin; y < trimmedBrushRect.yMax; y++)
 		{
@@ -504,8 +502,8 @@ public class Painter
 				{
 					for(int i = canvasX_off; i < iMax; i++)
 					{
-						jMin = j*canvas.width+i;
-                		col += canvasPixels[jMin] - canvasPixels[canvasI];
+						windowI = j*canvas.width+i;
+                		col += canvasPixels[windowI] - canvasPixels[canvasI];
 					}
 				}
 				
@@ -515,7 +513,7 @@ public class Painter
 				scale = brushAlphaValues[brushI] * factor;
 				/////////// convolution end
 		
-				canvasPixels[canvasI] += col * diameterSq * scale;
+				canvasPixels[canvasI] += col * inverseDiameterSq * scale;
 			}
 		}
 	}
@@ -569,10 +567,10 @@ public class Painter
 		// once at the end.
 		const int r = 1;
 		const int diameter = r*2+1;
-		const float diameterSq = 1f/(diameter*diameter);
+		const float inverseDiameterSq = 1f/(diameter*diameter);
 		
 		Color col;
-		int i, x, y, i_off, j_off, iMin, jMin, iMax, jMax;
+		int i, x, y, i_off, j_off, windowI, iMax, jMax;
 		for(i = 0; i < canvasPixels.Length; i++)
 		{
 			x = i % canvas.width;
@@ -600,11 +598,11 @@ public class Painter
 			{
 				for(int ii = i_off; ii < iMax; ii++)
 				{
-					iMin = j*canvas.width+ii;
-                    col += canvasPixels[iMin] - canvasPixels[i];
+					windowI = j*canvas.width+ii;
+                    col += canvasPixels[windowI] - canvasPixels[i];
 				}
 			}
-			canvasPixels[i] += col * diameterSq;
+			canvasPixels[i] += col * inverseDiameterSq;
 		}
 			
 		_canvas.SetPixels(canvasPixels);
