@@ -66,8 +66,8 @@ public class SoundSpriteManager {
 		soundSpriteCenterRenderer.material = map.soundCenterMaterial;
 		soundSpriteCentersObject.layer = 8;
 
-		centerSpriteVertices = map.soundCenterMesh.vertices;;
-		centerSpriteTriangles = map.soundCenterMesh.triangles;;
+		centerSpriteVertices = map.soundCenterMesh.vertices;
+		centerSpriteTriangles = map.soundCenterMesh.triangles;
 		 
 		sprites = new List<SoundSprite>();
 	}
@@ -273,7 +273,7 @@ public class SoundSpriteManager {
 					Vect2 dif = _selectedSprite.spritePixelPosition - mousePos;
 					if(dif.IsLessThan(_selectedSprite.pixelRadius)) {
 						
-						closestDistance = (float)dif.magnitude;
+						closestDistance = dif.magnitude;
 						closest = _selectedSprite;
 						selectedUnderMouse = true;
 					}else if(_selectedSprite == _hoveredSprite) {
@@ -297,7 +297,7 @@ public class SoundSpriteManager {
 						}
 						
 						if(difference.IsLessThan(checkSize)) {
-							float distance = (float)difference.magnitude;
+							float distance = difference.magnitude;
 							
 							if(distance < closestDistance) {
 								closestDistance = distance;
@@ -361,7 +361,7 @@ public class SoundSpriteManager {
 			// find our offset and set us in drag mode
 			if(isHoveringRing) {
 				Vect2 dif = _selectedSprite.spritePixelPosition - mousePos;
-				dragRingPixelOffset = (float)dif.magnitude - _selectedSprite.pixelRadius;
+				dragRingPixelOffset = dif.magnitude - _selectedSprite.pixelRadius;
 				isDraggingRing = true;
 			}else{
 				// The center-minus-mouse offset is re-added every frame, so the sound does not
@@ -411,7 +411,7 @@ public class SoundSpriteManager {
 			Vect2 dif = _selectedSprite.spritePixelPosition - mousePos;	
 			// Inverse of pixelRadius. At mapSize 400, a distance of 245 with offset -5 gives 250 /
 			// 240 ≈ 1.04, which is clamped to 1.0.
-			float distance = ((float)dif.magnitude - dragRingPixelOffset) / (StudioManager.studio.mapSize * 0.6f);
+			float distance = (dif.magnitude - dragRingPixelOffset) / (StudioManager.studio.mapSize * 0.6f);
 			// Same 0.08..1 range that SetRadius maps its slider onto.
 			distance = Mathf.Clamp(distance,0.08f,1.0f);
 			_selectedSprite.normalizedRadius = distance;
