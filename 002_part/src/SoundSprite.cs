@@ -124,7 +124,7 @@ public class SoundSprite {
 		ringThicknessAnimation.speedDown = 5f;
 
 		// Scale normalized position to map pixel space
-		Vect2 screenVect = normalizedPosition * (float)StudioManager.studio.mapSize;
+		Vect2 screenVect = normalizedPosition * StudioManager.studio.mapSize;
 
 		centerSprite = Draw.Circle(screenVect,CENTER_SIZE);
 		centerSprite.MakeSprite();
