@@ -36,24 +36,24 @@ public struct FloatBuffer
 	
 	public void Normalize()
 	{
-		float maxValue = 1f / Helpers.Array.FindMax(values);
-		for(int i = 0; i < values.Length; i++) { values[i] *= maxValue; }
+		float inverseMax = 1f / Helpers.Array.FindMax(values);
+		for(int i = 0; i < values.Length; i++) { values[i] *= inverseMax; }
 	}
 	
 	public void SlopeDown()
 	{
 		// Tails last half a second of frames (30 at 60 fps), capped at the buffer length.
-		int framesPerSecond = (int)Mathf.Clamp((frameRate * 0.5f), 0, values.Length);
+		int tailFrames = (int)Mathf.Clamp((frameRate * 0.5f), 0, values.Length);
 		
 		int lastHighest = 0;
 		
 		// Runs past the end and wraps with modulo so a tail near the end carries into the start.
-		for(int i = 1; i < values.Length + framesPerSecond; i++)
+		for(int i = 1; i < values.Length + tailFrames; i++)
 		{
 			int framesFromLastHighest = i - lastHighest;
 			int index0 = lastHighest % values.Length;
 			// Cubic falloff: halfway along a tail a peak keeps 1/8 of its value.
-			float slopedDownValue = (framesFromLastHighest < framesPerSecond) ? Mathf.Pow((1 - ((float)framesFromLastHighest / (float)framesPerSecond)), 3) * values[index0] : 0;
+			float slopedDownValue = (framesFromLastHighest < tailFrames) ? Mathf.Pow((1 - ((float)framesFromLastHighest / (float)tailFrames)), 3) * values[index0] : 0;
 			
 			int index1 = (i % values.Length);
 			
