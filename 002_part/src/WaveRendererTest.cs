@@ -39,24 +39,20 @@ public class WaveRendererTest : MonoBehaviour
 			
 			clip.GetData(tmpSamples, 0);
 			
-			const int PREFERED_RES = 512;
+			const int PREFERRED_RES = 512;
 			// Samples per bucket so that about 512 points come out. For example, 88200 floats give
 			// res 172, and rounding up gives 513 buckets.
-			int res = tmpSamples.Length / PREFERED_RES;
-			int length = NumberUtil.TruncateToInt(Mathf.Ceil((float)tmpSamples.Length / res));
+			int res = tmpSamples.Length / PREFERRED_RES;
+			int length = (int)Mathf.Ceil((float)tmpSamples.Length / res);
 			floatBuffers[i] = new FloatBuffer(new float[length], 0);
 
 			int j = 0;
 		
 			for(int x = 0; x < tmpSamples.Length; x += res)
 			{
-				float value;
-
 				for(int w = x, l = Mathf.Min(x + res, tmpSamples.Length); w < l; w++)
 				{
-					value = tmpSamples[w];
-					
-					floatBuffers[i].values[j] += value;
+					floatBuffers[i].values[j] += tmpSamples[w];
 				}
 				
 				floatBuffers[i].values[j] /= res;
@@ -75,7 +71,7 @@ public class WaveRendererTest : MonoBehaviour
 
 		foreach(FloatBuffer floatBuffer in floatBuffers)
 		{
-			int width = (int)floatBuffer.values.Length;
+			int width = floatBuffer.values.Length;
 			int height = 128;
 
 			WaveRenderer renderer = new WaveRenderer(width, height);
