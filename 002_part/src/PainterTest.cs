@@ -92,7 +92,7 @@ public class PainterTest : MonoBehaviour {
 		GUILayout.Space(20);
 		
 		GUILayout.Label("spray particle size");
-		newBrushSize = GUILayout.HorizontalSlider(painter.sprayParticleSize, 0.05f, 0.5f);
+		newBrushSize = GUILayout.HorizontalSlider(painter.sprayParticleSize, Painter.SPRAY_PARTICLE_SIZE_MIN, Painter.SPRAY_PARTICLE_SIZE_MAX);
 		if (newBrushSize != painter.sprayParticleSize) {
 			painter.sprayParticleSize = newBrushSize;
 		}
@@ -106,8 +106,8 @@ public class PainterTest : MonoBehaviour {
 	private void ToolToggle(Painter.Tool tool)
 	{
 		bool old = (painter.tool==tool);
-		bool a = GUILayout.Toggle(old, tool.ToString());
-		if (old != a) {
+		bool isOn = GUILayout.Toggle(old, tool.ToString());
+		if (old != isOn) {
 			painter.tool = tool;
 		}
 	}
