@@ -43,7 +43,7 @@ public class WaveRendererTest : MonoBehaviour
 			// Samples per bucket so that about 512 points come out. For example, 88200 floats give
 			// res 172, and rounding up gives 513 buckets.
 			int res = tmpSamples.Length / PREFERRED_RES;
-			int length = (int)Mathf.Ceil((float)tmpSamples.Length / res);
+			int length = NumberUtil.TruncateToInt(Mathf.Ceil((float)tmpSamples.Length / res));
 			floatBuffers[i] = new FloatBuffer(new float[length], 0);
 
 			int j = 0;
