@@ -280,7 +280,7 @@ public class ExplorerGUI : MonoBehaviour {
 		if ( _focus == Focus.FIELD && isDown && !exitFieldButton.ContainsAbsolute( Nano.mouse.position ) && !fullscreenButton.ContainsAbsolute( Nano.mouse.position ) ) {
 			// The setter also switches walker input and swaps the field cursor for the pointer and
 			// help label.
-			ExplorerManager.navigationLoked = !ExplorerManager.navigationLoked;
+			ExplorerManager.navigationLocked = !ExplorerManager.navigationLocked;
 		}
 		
 	}
@@ -312,7 +312,7 @@ public class ExplorerGUI : MonoBehaviour {
 	// Show and hide methods
 	
 	public void ShowMenu () {
-		ExplorerManager.navigationLoked = true;
+		ExplorerManager.navigationLocked = true;
 		
 		_focus = Focus.MENU;
 		boxMenu.gameObject.SetActive( true );

@@ -61,7 +61,7 @@ public class ExplorerManager : MonoBehaviour {
 	/// true stops walker input and shows pointer and help label; false hands control to the field
 	/// cursor.
 	/// </summary>
-	public static bool navigationLoked {
+	public static bool navigationLocked {
 		get { return m._navigationLocked; }
 		set { m._navigationLocked = value; m._walker.interactive = !value; if ( value ) gui.HideFieldCursor(); else gui.ShowFieldCursor();   }
 	}
@@ -278,7 +278,7 @@ public class ExplorerManager : MonoBehaviour {
 		EnterField();
 		
 		// Arrives locked, so the visitor must click before moving.
-		navigationLoked = true;
+		navigationLocked = true;
 	}
 	
 	public static void MoveToStartPosition () {
