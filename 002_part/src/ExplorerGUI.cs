@@ -168,33 +168,33 @@ public class ExplorerGUI : MonoBehaviour {
 		);
 		
 		// This button carries the teacher sort, as bound below.
-		var sortBySchoolButton = Nano.RadioButton(
+		var sortByTeacherButton = Nano.RadioButton(
 			sortButtonBin,
 			new PixelRect( sortByTimeButton.x + BUTTON_BIG_SIZE + 3, 0, 55, styles.buttonSmallStyle.height ),
 			styles.buttonSmallStyle,
 			"lærer"
 		);
 		
-		var sortByClassButton = Nano.RadioButton(
+		var sortBySchoolButton = Nano.RadioButton(
 			sortButtonBin,
-			new PixelRect( sortBySchoolButton.x +55 +3, 0, 55, styles.buttonSmallStyle.height ),
+			new PixelRect( sortByTeacherButton.x +55 +3, 0, 55, styles.buttonSmallStyle.height ),
 			styles.buttonSmallStyle,
 			"skole"
 		);
 		
 		sortByTimeButton.defaultLabel.SetPosition( new PixelVect2(12, 8) );
+		sortByTeacherButton.defaultLabel.SetPosition( new PixelVect2(12, 8) );
 		sortBySchoolButton.defaultLabel.SetPosition( new PixelVect2(12, 8) );
-		sortByClassButton.defaultLabel.SetPosition( new PixelVect2(12, 8) );
 
 		sortByTimeButton.BindActivationEvent( OnSortByTimeActivated );
-		sortBySchoolButton.BindActivationEvent( OnSortByTeacherActivated );
-		sortByClassButton.BindActivationEvent( OnSortBySchoolActivated );
+		sortByTeacherButton.BindActivationEvent( OnSortByTeacherActivated );
+		sortBySchoolButton.BindActivationEvent( OnSortBySchoolActivated );
 		sortByTimeButton.BindEnterEvent( OnAnyButtonEnter );
-		sortBySchoolButton.BindEnterEvent( OnAnyButtonEnter );
+		sortByTeacherButton.BindEnterEvent( OnAnyButtonEnter );
 		sortByTimeButton.BindExitEvent( OnAnyButtonExit );
+		sortByTeacherButton.BindExitEvent( OnAnyButtonExit );
 		sortBySchoolButton.BindExitEvent( OnAnyButtonExit );
-		sortByClassButton.BindExitEvent( OnAnyButtonExit );
-		sortByClassButton.BindEnterEvent( OnAnyButtonEnter );
+		sortBySchoolButton.BindEnterEvent( OnAnyButtonEnter );
 
 		
 		//--------------------------------------
