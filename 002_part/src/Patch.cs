@@ -104,11 +104,11 @@ public class Patch : MonoBehaviour {
 		mesh.vertices = vertices;
 		mesh.uv = uv;
 
-		mesh.triangles = TriIndicies();
+		mesh.triangles = TriIndices();
 		mesh.RecalculateNormals();
 	}
 
-	private int[] TriIndicies() {
+	private int[] TriIndices() {
 		// Two triangles of three indices per quad; lod 0 gives 2 vertices per side and 6 indices.
 		int[] tris = new int[(segments-1) * (segments-1) * 2 * 3];
 		int t = 0;
@@ -149,7 +149,7 @@ public class Patch : MonoBehaviour {
 				Vector3 v = vertices[i];
 
 				// dirty fix for uv errors (still present when calling terrain.Heightmap or terrain.Ground)
-				uv[i] *= PatchTerrain.BILLINEAR_EDGE_CLAMP_FACTOR;
+				uv[i] *= PatchTerrain.BILINEAR_EDGE_CLAMP_FACTOR;
 
 				v.y = heightmapScale * heightmap.GetPixelBilinear(uv[i].x, uv[i].y).grayscale;
 				vertices[i] = v;

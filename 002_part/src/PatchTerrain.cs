@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class PatchTerrain : MonoBehaviour {
 	// see: UV issues http://forum.unity3d.com/threads/139624-It-s-here-(Pentominium-real-time-recycling-voxelterrain-demo)?p=1540329&viewfull=1#post1540329
-	public const float BILLINEAR_EDGE_CLAMP_FACTOR = 0.99f;
+	public const float BILINEAR_EDGE_CLAMP_FACTOR = 0.99f;
 
 	private bool DEV_LOD = true;
 	private bool DEV_CULL = false;
@@ -282,10 +282,10 @@ public class PatchTerrain : MonoBehaviour {
 	}
 	public float SampleHeight(Vector3 _p, bool _dynamic) {
 		Vector2 uv = new Vector2((_p.x - transform.position.x)/size + 0.5f, (_p.z - transform.position.z)/size + 0.5f);
-		return heightmap.GetPixelBilinear(uv.x * 0.99f, uv.y * 0.99f).grayscale * heightmapScale;
+		return heightmap.GetPixelBilinear(uv.x * BILINEAR_EDGE_CLAMP_FACTOR, uv.y * BILINEAR_EDGE_CLAMP_FACTOR).grayscale * heightmapScale;
 	}
 	public float SampleHeight(Vector2 uv) {
-		return heightmap.GetPixelBilinear(uv.x * 0.99f, uv.y * 0.99f).grayscale * heightmapScale;
+		return heightmap.GetPixelBilinear(uv.x * BILINEAR_EDGE_CLAMP_FACTOR, uv.y * BILINEAR_EDGE_CLAMP_FACTOR).grayscale * heightmapScale;
 	}
 
 	public Vector3 GroundMap(Vector3 _p) {

@@ -10,7 +10,7 @@ public class PreviewTerrain : MonoBehaviour {
 	/// </summary>
 	private const int RESOLUTION = 32;
 	private const float RESOLUTION_NORMALIZER = 1.0f/31.0f;
-	private const float BILLINEAR_EDGE_CLAMP_FACTOR = 0.99f;
+	private const float BILINEAR_EDGE_CLAMP_FACTOR = 0.99f;
 	
 	public void Init ( Texture2D heightmap, Texture2D colormap, float size, float height ) {
 
@@ -63,13 +63,13 @@ public class PreviewTerrain : MonoBehaviour {
 				// the four corners of the quad
 				
 				// a 
-				quad[0] = j*32+ k;
+				quad[0] = j*RESOLUTION+ k;
 				// b
 				quad[1] = quad[0] + 1;
 				// c
-				quad[2] = quad[1] + 32;
+				quad[2] = quad[1] + RESOLUTION;
 				// d
-				quad[3] = quad[0] + 32;
+				quad[3] = quad[0] + RESOLUTION;
 				
 				// draw two triangles
 				
@@ -104,10 +104,10 @@ public class PreviewTerrain : MonoBehaviour {
 		for ( int i=0; i<RESOLUTION; i++ ) {
 			// The last row samples at 31/31 * 0.99 = 0.99 rather than 1.0, keeping the bilinear
 			// lookup off the texture edge.
-			float x = i * RESOLUTION_NORMALIZER * BILLINEAR_EDGE_CLAMP_FACTOR;
+			float x = i * RESOLUTION_NORMALIZER * BILINEAR_EDGE_CLAMP_FACTOR;
 			
 			for ( int j=0; j<RESOLUTION; j++ ) {
-				float y = j * RESOLUTION_NORMALIZER * BILLINEAR_EDGE_CLAMP_FACTOR;
+				float y = j * RESOLUTION_NORMALIZER * BILINEAR_EDGE_CLAMP_FACTOR;
 							
 				Color color = heightmap.GetPixelBilinear( x, y );
 				
