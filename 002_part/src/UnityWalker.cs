@@ -173,12 +173,12 @@ public class UnityWalker : MonoBehaviour {
 	// Looking
 	
 	private void Look() {
-		HorisontalView();
+		HorizontalView();
 		VerticalView();
 		Spin();
 	}
 	
-	private void HorisontalView() {
+	private void HorizontalView() {
 		float force = viewInput.x * MAX_HORIZONTAL_VIEW_PUSH_FORCE;
 		transform.RotateAround(transform.position, Vector3.up, force);
 	}
@@ -303,39 +303,39 @@ public class UnityWalker : MonoBehaviour {
 	/// Assumes the terrain is centred on the origin and spans ±size / 2 on both x and z.
 	/// </summary>
 	private void ConstrainToBounds() {
-		float size = terrain.terrainData.size.x * 0.5f;
-		float targetPos = size - MIN_EDGE_DIST;
-		float minPos = size - TARGET_EDGE_DIST;
+		float halfSize = terrain.terrainData.size.x * 0.5f;
+		float minPos = halfSize - MIN_EDGE_DIST;
+		float targetPos = halfSize - TARGET_EDGE_DIST;
 		
 		
-		if(transform.position.x > minPos) {
-			if(transform.position.x > targetPos) {
-				transform.position = new Vector3(targetPos, transform.position.y, transform.position.z);
+		if(transform.position.x > targetPos) {
+			if(transform.position.x > minPos) {
+				transform.position = new Vector3(minPos, transform.position.y, transform.position.z);
 			} else {
-				float posX = transform.position.x - (transform.position.x - minPos) * PUSH_FACTOR;
+				float posX = transform.position.x - (transform.position.x - targetPos) * PUSH_FACTOR;
 				transform.position = new Vector3(posX, transform.position.y, transform.position.z);
 			}
-		} else if(transform.position.x < -minPos) {
-			if(transform.position.x < -targetPos) {
-				transform.position = new Vector3(-targetPos, transform.position.y, transform.position.z);
+		} else if(transform.position.x < -targetPos) {
+			if(transform.position.x < -minPos) {
+				transform.position = new Vector3(-minPos, transform.position.y, transform.position.z);
 			} else {
-				float posX = transform.position.x + (-transform.position.x - minPos) * PUSH_FACTOR;
+				float posX = transform.position.x + (-transform.position.x - targetPos) * PUSH_FACTOR;
 				transform.position = new Vector3(posX, transform.position.y, transform.position.z);
 			}
 		}
 		
-		if(transform.position.z > minPos) {
-			if(transform.position.z > targetPos) {
-				transform.position = new Vector3(transform.position.x, transform.position.y, targetPos);
+		if(transform.position.z > targetPos) {
+			if(transform.position.z > minPos) {
+				transform.position = new Vector3(transform.position.x, transform.position.y, minPos);
 			} else {
-				float posZ = transform.position.z - (transform.position.z - minPos) * PUSH_FACTOR;
+				float posZ = transform.position.z - (transform.position.z - targetPos) * PUSH_FACTOR;
 				transform.position = new Vector3(transform.position.x, transform.position.y, posZ);
 			}
-		} else if(transform.position.z < -minPos) {
-			if(transform.position.z < -targetPos) {
-				transform.position = new Vector3(transform.position.x, transform.position.y, -targetPos);
+		} else if(transform.position.z < -targetPos) {
+			if(transform.position.z < -minPos) {
+				transform.position = new Vector3(transform.position.x, transform.position.y, -minPos);
 			} else {
-				float posZ = transform.position.z + (-transform.position.z - minPos) * PUSH_FACTOR;
+				float posZ = transform.position.z + (-transform.position.z - targetPos) * PUSH_FACTOR;
 				transform.position = new Vector3(transform.position.x, transform.position.y, posZ);
 			}
 		}

@@ -169,14 +169,14 @@ public class Walker : MonoBehaviour
 	
 	private void Look()
 	{
-		HorisontalView();
+		HorizontalView();
 		VerticalView();
 		Spin ();
 	}
 
 	
 	// Rotate around the up vector when the mouse is on either wide of the screen
-    private void HorisontalView()
+    private void HorizontalView()
     {
 		float force = viewInput.x * MAX_HORIZONTAL_VIEW_PUSH_FORCE;
 		transform.RotateAround(transform.position, Vector3.up, force);
@@ -189,17 +189,17 @@ public class Walker : MonoBehaviour
 		// eulerAngles.x runs 0..360. It is turned into a signed pitch where looking down is
 		// negative and looking up is positive, matching the sign of force applied about
 		// Vector3.left.
-		float bankAngle = transform.eulerAngles.x;
+		float pitchAngle = transform.eulerAngles.x;
 		
-		if(bankAngle >= 0 && bankAngle <= 90)
+		if(pitchAngle >= 0 && pitchAngle <= 90)
 		{
-			bankAngle = -bankAngle;
+			pitchAngle = -pitchAngle;
 		}
-		else if(bankAngle <= 360 && bankAngle >= 280)
+		else if(pitchAngle <= 360 && pitchAngle >= 280)
 		{
-			bankAngle = InterpolationHelper.Map(360,280,0,90, bankAngle);
+			pitchAngle = InterpolationHelper.Map(360,280,0,90, pitchAngle);
 		}
-		float newAngle = bankAngle + force;
+		float newAngle = pitchAngle + force;
 		
 		// Past 40 up or 20 down, a counter force grows from zero and equals the full view force at
 		// 60 up and 40 down. Example: pitch 50 with force 1.8 gives 51.8, a multiplier near -0.59
@@ -220,7 +220,7 @@ public class Walker : MonoBehaviour
 		}
 		// The hard limit then trims force so this step's target pitch lands at most at 60 up or 40
 		// down.
-		newAngle = bankAngle + force;
+		newAngle = pitchAngle + force;
 		if(newAngle > VERTICAL_ANGLE_MAX_UP)
 		{
 			force -= (newAngle - VERTICAL_ANGLE_MAX_UP);
