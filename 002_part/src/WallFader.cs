@@ -32,16 +32,16 @@ public class WallFader : MonoBehaviour {
 		else
 			alphaFactor = 0.0f;
 			
-		float bLewFactor = 0.0f;
+		float zAlphaFactor = 0.0f;
 		
 		if (walkerTransform.position.z > wallDist - FADE_DIST_THRESHOLD)
-			bLewFactor = Mathf.InverseLerp(wallDist - FADE_DIST_THRESHOLD, wallDist, walkerTransform.position.z);
+			zAlphaFactor = Mathf.InverseLerp(wallDist - FADE_DIST_THRESHOLD, wallDist, walkerTransform.position.z);
 		else if (walkerTransform.position.z < -wallDist + FADE_DIST_THRESHOLD)
-			bLewFactor = Mathf.InverseLerp(-wallDist + FADE_DIST_THRESHOLD, -wallDist, walkerTransform.position.z);
+			zAlphaFactor = Mathf.InverseLerp(-wallDist + FADE_DIST_THRESHOLD, -wallDist, walkerTransform.position.z);
 		else
-			bLewFactor = 0.0f;
+			zAlphaFactor = 0.0f;
 
-		float targetAlpha = Mathf.Max(alphaFactor, bLewFactor);
+		float targetAlpha = Mathf.Max(alphaFactor, zAlphaFactor);
 		
 		// The colour is written only on change; alpha is scaled by MAX_ALPHA, so reaching the wall
 		// gives 0.3.
