@@ -439,13 +439,11 @@ public class ArcPart : MeshPart, IColoredMeshPart
 					//Create the begining limit
 					if (!angleAAlignsWithChunks)
 					{
-						// Despite the names, sine holds the cosine (x) and cosine holds the sine
-						// (y).
-						float sine = Mathf.Cos(_angleBegin * Mathf.Deg2Rad);
-						float cosine = Mathf.Sin(_angleBegin * Mathf.Deg2Rad);
+						float cosine = Mathf.Cos(_angleBegin * Mathf.Deg2Rad);
+						float sine = Mathf.Sin(_angleBegin * Mathf.Deg2Rad);
 
-						_vertices[position++] = new Vector3(sine * innerRadius, cosine * innerRadius, 0);
-						_vertices[position++] = new Vector3(sine * outerRadius, cosine * outerRadius, 0);
+						_vertices[position++] = new Vector3(cosine * innerRadius, sine * innerRadius, 0);
+						_vertices[position++] = new Vector3(cosine * outerRadius, sine * outerRadius, 0);
 					}
 
 					//Create the middle vertices
@@ -462,11 +460,11 @@ public class ArcPart : MeshPart, IColoredMeshPart
 					//Create the end limit
 					if (!angleBAlignsWithChunks)
 					{
-						float sine = Mathf.Cos(_angleEnd * Mathf.Deg2Rad);
-						float cosine = Mathf.Sin(_angleEnd * Mathf.Deg2Rad);
+						float cosine = Mathf.Cos(_angleEnd * Mathf.Deg2Rad);
+						float sine = Mathf.Sin(_angleEnd * Mathf.Deg2Rad);
 
-						_vertices[position++] = new Vector3(sine * innerRadius, cosine * innerRadius, 0);
-						_vertices[position++] = new Vector3(sine * outerRadius, cosine * outerRadius, 0);
+						_vertices[position++] = new Vector3(cosine * innerRadius, sine * innerRadius, 0);
+						_vertices[position++] = new Vector3(cosine * outerRadius, sine * outerRadius, 0);
 					}
 				}
 
@@ -529,11 +527,11 @@ public class ArcPart : MeshPart, IColoredMeshPart
 								//Create the begining limit UVs
 								if (!angleAAlignsWithChunks)
 								{
-									float sine = Mathf.Cos(_angleBegin * Mathf.Deg2Rad);
-									float cosine = Mathf.Sin(_angleBegin * Mathf.Deg2Rad);
+									float cosine = Mathf.Cos(_angleBegin * Mathf.Deg2Rad);
+									float sine = Mathf.Sin(_angleBegin * Mathf.Deg2Rad);
 									
-									_uvs[position++] = new Vector2(sine * multiplier + 0.5f, cosine * multiplier + 0.5f); //inner
-									_uvs[position++] = new Vector2(sine * 0.5f + 0.5f, cosine * 0.5f + 0.5f); //outer
+									_uvs[position++] = new Vector2(cosine * multiplier + 0.5f, sine * multiplier + 0.5f); //inner
+									_uvs[position++] = new Vector2(cosine * 0.5f + 0.5f, sine * 0.5f + 0.5f); //outer
 								}
 								
 
@@ -550,11 +548,11 @@ public class ArcPart : MeshPart, IColoredMeshPart
 								//Create the end limit UVs
 								if (!angleBAlignsWithChunks)
 								{
-									float sine = Mathf.Cos(_angleEnd * Mathf.Deg2Rad);
-									float cosine = Mathf.Sin(_angleEnd * Mathf.Deg2Rad);
+									float cosine = Mathf.Cos(_angleEnd * Mathf.Deg2Rad);
+									float sine = Mathf.Sin(_angleEnd * Mathf.Deg2Rad);
 									
-									_uvs[position++] = new Vector2(sine * multiplier + 0.5f, cosine * multiplier + 0.5f); //inner
-									_uvs[position++] = new Vector2(sine * 0.5f + 0.5f, cosine * 0.5f + 0.5f); //outer
+									_uvs[position++] = new Vector2(cosine * multiplier + 0.5f, sine * multiplier + 0.5f); //inner
+									_uvs[position++] = new Vector2(cosine * 0.5f + 0.5f, sine * 0.5f + 0.5f); //outer
 								}
 								break;
 							}
