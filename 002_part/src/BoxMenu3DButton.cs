@@ -31,7 +31,7 @@ public class BoxMenu3DButton : MonoBehaviour {
 		backIcon = Nano.Image(
 			new PixelRect(
 				Nano.width * 0.5f - styles.backIconStyle.width * 0.5f, 15f, 
-				(float)styles.backIconStyle.width, (float)styles.backIconStyle.height),
+				styles.backIconStyle.width, styles.backIconStyle.height),
 			styles.backIconStyle
 		);
 		backIcon.Hide();
