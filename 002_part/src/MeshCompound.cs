@@ -249,7 +249,7 @@ public class MeshCompound : MonoBehaviour
 				Matrix4x4 newMatrix = part.transform.localToWorldMatrix;
 				// Returns true when the matrices differ; a changed matrix marks the part's
 				// transform dirty and is stored for next frame.
-				if (CompareMatrice3x4(ref partMatrices[partIndex], ref newMatrix))
+				if (CompareMatrix3x4(ref partMatrices[partIndex], ref newMatrix))
 				{
 					dirtyTransform = true;
 					part.DeclareDirtyTransform();
@@ -394,7 +394,7 @@ public class MeshCompound : MonoBehaviour
 	/// Compares only the top three rows (indices 3, 7, 11 and 15 skipped since column-major index
 	/// 15 and the bottom row hold the projective part); true means changed.
 	/// </summary>
-	private bool CompareMatrice3x4 (ref Matrix4x4 m1, ref Matrix4x4 m2)
+	private bool CompareMatrix3x4 (ref Matrix4x4 m1, ref Matrix4x4 m2)
 	{
 		if (m1[0] != m2[0])
 			return true;
