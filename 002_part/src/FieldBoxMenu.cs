@@ -226,10 +226,10 @@ public partial class FieldBoxMenu : MonoBehaviour
 		string[]	teacherNames = new string[groupCount];
 		Vector3[]	teacherNamesPosition = new Vector3[groupCount];
 		
-		// Despite the name, this is the full x span of the row of groups (pitch MAX_PILE_HEIGHT
+		// The full x span of the row of groups (pitch MAX_PILE_HEIGHT
 		// between groups, plus one box), so subtracting half of it centres the row on x = 0. With
 		// 3 groups: 3.2*2+1 = 7.4, so groups sit at -3.7, -0.5, 2.7.
-		float mostBoxesInGroup = MAX_PILE_HEIGHT * (ExplorerManager.database.remoteGroups.Length - 1) + BOX_SIZE;
+		float groupRowWidth = MAX_PILE_HEIGHT * (ExplorerManager.database.remoteGroups.Length - 1) + BOX_SIZE;
 		
 		// position groups
 		int g = 0;
@@ -237,7 +237,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 		{
 			FieldBoxPartGroup group = boxGroups[remoteGroup];
 			
-			float xOff = g * MAX_PILE_HEIGHT - mostBoxesInGroup * 0.5f;
+			float xOff = g * MAX_PILE_HEIGHT - groupRowWidth * 0.5f;
 			group.transform.position = new Vector3(xOff, 0f, 0f);
 			
 			// position parts
@@ -265,10 +265,10 @@ public partial class FieldBoxMenu : MonoBehaviour
 
 				// Piles are at most MAX_BOXES_PER_PILE high; box 9 starts a new pile at the
 				// bottom.
-				float yOffnPile = (p % MAX_BOXES_PER_PILE) * BOX_HEIGHT;
+				float yOffPile = (p % MAX_BOXES_PER_PILE) * BOX_HEIGHT;
 				// Integer division: each further run of 8 boxes moves 1.6 box sizes along z, so
 				// boxes 8..15 go to z = 1.6.
-				float xOffPile = (p / MAX_BOXES_PER_PILE) * BOX_SIZE * 1.6f;
+				float zOffPile = (p / MAX_BOXES_PER_PILE) * BOX_SIZE * 1.6f;
 				
 				// The ordered row length grows with box count, so a group with n boxes spreads
 				// over n * 3.2 in x and can overlap neighbouring groups' x ranges.
@@ -277,12 +277,12 @@ public partial class FieldBoxMenu : MonoBehaviour
 				group.parts[p].height = BOX_HEIGHT;
 				
 				group.parts[p].piledPosition =	new Vector3		(	xOff,
-																	yOffnPile,
-																	xOffPile);
+																	yOffPile,
+																	zOffPile);
 				
 				group.parts[p].explodedPosition =	new Vector3		(	xOff,
-																		yOffnPile * 1.1f,
-																		xOffPile - 0.2f);
+																		yOffPile * 1.1f,
+																		zOffPile - 0.2f);
 				
 				group.parts[p].orderedPosition	=	new Vector3		(	xOff + yOffsetNormalized * yOffScale,
 																		0,
