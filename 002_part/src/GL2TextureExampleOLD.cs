@@ -14,7 +14,7 @@ public class GL2TextureExampleOLD : MonoBehaviour {
 	    material.shader.hideFlags = HideFlags.HideAndDontSave;
 		
 	    // Sized to the screen at Start with no depth buffer; later resizes are not followed.
-	    renderTexPerma = new RenderTexture((int)(Screen.width), (int)(Screen.height), 0);
+	    renderTexPerma = new RenderTexture(Screen.width, Screen.height, 0);
 	    GetComponent<Camera>().targetTexture = renderTexPerma;
 	    GetComponent<Camera>().backgroundColor = Color.clear;
 	    // With the camera disabled, OnPostRender fires only when this camera is rendered
