@@ -17,7 +17,7 @@ public class GUIFocusTest : MonoBehaviour {
 		GUILayout.Label(actualTitle);
 
 		if (Event.current.type == EventType.KeyDown) {
-			if (Event.current.keyCode == KeyCode.Return || (int)Event.current.keyCode == 271) {
+			if (Event.current.keyCode == KeyCode.Return || Event.current.keyCode == KeyCode.KeypadEnter) {
 				if (GUI.GetNameOfFocusedControl() == titleFieldControlName) {
 					// Focusing the empty-named control drawn last takes keyboard focus off the
 					// text field.
