@@ -22,9 +22,8 @@ public class GUIPerformanceTest : MonoBehaviour
 	
 	private void Start()
 	{		
-		// This uses the literal 30, not BUTTON_HEIGHT, so the two must be changed together.
 		// Example: at a screen height of 600 there are 20 buttons per column.
-		buttonsPerColumn = Screen.height/30;
+		buttonsPerColumn = Screen.height/BUTTON_HEIGHT;
 		
 		rects = new Rect[COUNT];
 		sprites = new Drawable[COUNT];
