@@ -48,8 +48,7 @@ public class SculptureTest : MonoBehaviour {
 		// The y axis holds 1 - topHeight; the inverse is applied again before SetTopHeight.
 		topHeightRoundness = new Vector2(sculptor.model.topRoundnessFactor, 1 - sculptor.model.topHeightFactor);
 		
-		Vector2 vSlider = ValuesToTopBottomRadiusSlider(new Vector2(sculptor.model.topRadiusFactor, sculptor.model.bottomRadiusFactor));
-		topBottomRadius = vSlider;
+		topBottomRadius = ValuesToTopBottomRadiusSlider(new Vector2(sculptor.model.topRadiusFactor, sculptor.model.bottomRadiusFactor));
 		
 	}
 
