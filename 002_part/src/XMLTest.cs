@@ -24,9 +24,9 @@ public class XMLTest : MonoBehaviour
 		reader.Close();
 		
 		// Round trip: the value read back should equal the 12.5 set above.
-		TestClass ddd = (TestClass)serialiser.Deserialize(xml);
+		TestClass deserialized = (TestClass)serialiser.Deserialize(xml);
 		
-		Debug.Log("deserialized: " + ddd.testNumber);
+		Debug.Log("deserialized: " + deserialized.testNumber);
 	}
 	
 	private class TestClass
