@@ -581,11 +581,11 @@ public class Draw
 			Init();
 		}
 		
-		Vector3 viewpoint = d.monoMemo.GetComponent<Camera>().WorldToViewportPoint(position);
+		Vector3 viewportPoint = d.monoMemo.GetComponent<Camera>().WorldToViewportPoint(position);
 		
 		// Viewport Y is flipped to screen pixels from the top. For example, viewport (0.5, 0.75)
 		// on 800x600 gives (400, 150).
-		return new Vect2(viewpoint.x * width, (1 - viewpoint.y) * height);
+		return new Vect2(viewportPoint.x * width, (1 - viewportPoint.y) * height);
 	}
 	
 	#region drawing methods
