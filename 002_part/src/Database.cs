@@ -80,15 +80,15 @@ public class Database {
 	//-------------------------------------------------------------------------
 	// Sorting: names without regard to case, newest first, a tie going to the next key
 	
-	public void SortGruopsByTime () {
+	public void SortGroupsByTime () {
 		remoteGroups = remoteGroups.OrderByDescending( g => g.deadline ).ThenBy( g => g.name, StringComparer.OrdinalIgnoreCase ).ThenBy( g => g.className, StringComparer.OrdinalIgnoreCase ).ToArray();
 	}
 	
-	public void SortGruopsByTeacher () {
+	public void SortGroupsByTeacher () {
 		remoteGroups = remoteGroups.OrderBy( g => g.teacher, StringComparer.OrdinalIgnoreCase ).ThenByDescending( g => g.deadline ).ThenBy( g => g.name, StringComparer.OrdinalIgnoreCase ).ThenBy( g => g.className, StringComparer.OrdinalIgnoreCase ).ToArray();
 	}
 	
-	public void SortGruopsBySchool () {
+	public void SortGroupsBySchool () {
 		remoteGroups = remoteGroups.OrderBy( g => g.name, StringComparer.OrdinalIgnoreCase ).ThenBy( g => g.className, StringComparer.OrdinalIgnoreCase ).ThenByDescending( g => g.deadline ).ToArray();
 	}
 }

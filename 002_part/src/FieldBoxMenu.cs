@@ -94,7 +94,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 		fieldDescriptionRenderer.Init(this);
 		
 		// sort groups by date
-		ExplorerManager.database.SortGruopsByTime();
+		ExplorerManager.database.SortGroupsByTime();
 		
 		// count all boxes
 		int totalBoxCount = 0;
@@ -150,7 +150,7 @@ public partial class FieldBoxMenu : MonoBehaviour
 		
 		// get groups and compute camera constraints
 		FieldBoxPartGroup firstGroup = boxGroups[ExplorerManager.database.remoteGroups[0]];
-		// Relies on the sort order from SortGruopsByTime above and at least one group existing; an
+		// Relies on the sort order from SortGroupsByTime above and at least one group existing; an
 		// empty database would throw here. The first and last groups bound the overview glide in
 		// x.
 		FieldBoxPartGroup lastGroup = boxGroups[ExplorerManager.database.remoteGroups[boxGroups.Count-1]];
@@ -201,13 +201,13 @@ public partial class FieldBoxMenu : MonoBehaviour
 		switch (newParam)
 		{
 		case SortParam.Time:
-			ExplorerManager.database.SortGruopsByTime();
+			ExplorerManager.database.SortGroupsByTime();
 			break;
 		case SortParam.Teacher:
-			ExplorerManager.database.SortGruopsByTeacher();
+			ExplorerManager.database.SortGroupsByTeacher();
 			break;
 		case SortParam.School:
-			ExplorerManager.database.SortGruopsBySchool();
+			ExplorerManager.database.SortGroupsBySchool();
 			break;
 		default:
 			break;

@@ -196,7 +196,7 @@ public class NanoStyle
 		}
 	}
 
-	public void MarkAsUnbuild () {
+	public void MarkAsUnbuilt () {
 		_isBuilt = false;
 	}
 

@@ -39,7 +39,7 @@ public class NanoTexture {
 			}
 			else if (_style != null) {
 				Nano.dirtyImagesFlag = true;
-				_style.MarkAsUnbuild ();
+				_style.MarkAsUnbuilt ();
 			}
 		}
 	}

@@ -296,7 +296,7 @@ public class SkyMapInspector : MapInspector
         studio.map.skyObject.GetComponent<Renderer>().material.mainTexture = Global.activeSoundfield.skyColormap;
         // Moves the orbit pivot up to the sky height while painting; OnDeactivation restores the
         // default.
-        studio.map.orbitor.offset = Vector3.up * studio.map.skyObject.transform.position.y;
+        studio.map.orbiter.offset = Vector3.up * studio.map.skyObject.transform.position.y;
 
         // Shows the active tool's stored color, since the wheel is shared between tools.
         colorWheel.color = activatedTool.color;
@@ -313,7 +313,7 @@ public class SkyMapInspector : MapInspector
 
         //HACK
         studio.map.skyObject.GetComponent<Renderer>().enabled = false;
-        studio.map.orbitor.offset = studio.map.orbitor.defaultOffset; 
+        studio.map.orbiter.offset = studio.map.orbiter.defaultOffset; 
     }
 
     //if another tool has acted in the meantime, refocus this one.

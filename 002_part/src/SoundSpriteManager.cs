@@ -75,7 +75,7 @@ public class SoundSpriteManager {
 	public void Update(){
 		// Position and blob-size pushes happen only on frames where interaction runs and a drag
 		// flag is set.
-		if(!map.orbitor.isActive && !StudioManager.studio.walker.inDragMode && interactive){
+		if(!map.orbiter.isActive && !StudioManager.studio.walker.inDragMode && interactive){
 			UpdateInteraction();	
 			if(_isDraggingSound) {
 				UpdatePositions();
@@ -94,7 +94,7 @@ public class SoundSpriteManager {
 			sprites.Add (new SoundSprite(this,map,p));	
 		}
 		
-		Fit2DSpritesToPertective();
+		Fit2DSpritesToPerspective();
 		UpdateSpriteCenterMesh(true);
 	
 		blobEmitter.ClearParticles();
@@ -108,7 +108,7 @@ public class SoundSpriteManager {
 		SoundSprite spriteObj = new SoundSprite(this, map, player);
 		sprites.Add(spriteObj);
 		
-		Fit2DSpritesToPertective();
+		Fit2DSpritesToPerspective();
 		UpdateSpriteCenterMesh(true);
 
 		// spawn a new blob on emitter 
@@ -151,7 +151,7 @@ public class SoundSpriteManager {
 			foreach(SoundSprite sprite in sprites) {
 				sprite.ShowSprites();
 			}
-			Fit2DSpritesToPertective();
+			Fit2DSpritesToPerspective();
 			centerSpriteRenderer.enabled = true;
 			UpdateSpriteCenterMesh(true);
 		}
@@ -243,7 +243,7 @@ public class SoundSpriteManager {
 		soundSpriteCenterFilter.mesh.colors = colors;
 	}
 
-	public void Fit2DSpritesToPertective() {
+	public void Fit2DSpritesToPerspective() {
 		foreach(SoundSprite sprite in sprites) {
 			sprite.FitToPerspective();	
 		}

@@ -568,7 +568,7 @@ public class Studio {
 	}
 	
 	public void OnMapRotated () {
-		soundInspector.spriteManager.Fit2DSpritesToPertective();
+		soundInspector.spriteManager.Fit2DSpritesToPerspective();
 	}
 	
 	public void UpdateHeights () {

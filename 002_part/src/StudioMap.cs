@@ -11,7 +11,7 @@ public class StudioMap : MonoBehaviour {
 
     [HideInInspector]
     public Gardener gardener;
-    public MapOrbiter orbitor;
+    public MapOrbiter orbiter;
     [HideInInspector]
     public StudioTerrain guiTerrain;
     PatchTerrain patchTerrain;
@@ -21,7 +21,7 @@ public class StudioMap : MonoBehaviour {
     public bool interactive {
         set {
             _interactive = value;
-            orbitor.interactive = value;
+            orbiter.interactive = value;
         }
     }
 
@@ -41,25 +41,25 @@ public class StudioMap : MonoBehaviour {
         cornerWorldPositions[3] = new Vector3(-half, 0, half);
         skyObject.transform.localScale = Vector3.one * 200;
         skyObject.transform.position = Vector3.up * 39.0f;
-        // Created after the terrain setup; Update and the interactive setter both use orbitor, so
+        // Created after the terrain setup; Update and the interactive setter both use orbiter, so
         // they must not run before Init.
-        orbitor = new MapOrbiter(StudioManager.mapCamera);
+        orbiter = new MapOrbiter(StudioManager.mapCamera);
         HideStartMarker();
     }
 
     void Update() {
         // Check for map rotation
         if (Global.isSoundfieldLoaded && !StudioManager.studio.fullscreen && _interactive) {
-            orbitor.Update();
+            orbiter.Update();
         }
     }
 
     public void OnActivateOrbiter() {
-        orbitor.Activate();
+        orbiter.Activate();
     }
 
     public void OnDeactivateOrbiter() {
-        orbitor.Deactivate();
+        orbiter.Deactivate();
     }
 
     public void UpdateStartMarker() {

@@ -59,11 +59,11 @@ public class ExplorerTests : IClassFixture<ExplorerServer> {
 		Database database = new Database();
 		database.remoteGroups = Database.Parse(LIST, ADDRESS).Take(4).ToArray();
 
-		database.SortGruopsByTime();
+		database.SortGroupsByTime();
 		Assert.Equal(new[] { 4, 3, 2, 1 }, database.remoteGroups.Select(g => g.id));
-		database.SortGruopsByTeacher();
+		database.SortGroupsByTeacher();
 		Assert.Equal(new[] { 3, 1, 4, 2 }, database.remoteGroups.Select(g => g.id));
-		database.SortGruopsBySchool();
+		database.SortGroupsBySchool();
 		Assert.Equal(new[] { 3, 2, 1, 4 }, database.remoteGroups.Select(g => g.id));
 	}
 
